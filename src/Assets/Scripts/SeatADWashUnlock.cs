@@ -1,0 +1,14 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class SeatADWashUnlock : MonoBehaviour
+{
+    public System.Action OnClick;
+    private void Start()
+    {
+        GetComponent<Button>().onClick.AddListener(() => { OnClick?.Invoke(); });
+    }
+    void Update()
+    {
+    }
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class TeacText : MonoBehaviour
+{
+    [SerializeField]private Text text;
+    public void ChangeText(string talk)
+    {
+        text.text = talk;
+    }
+}

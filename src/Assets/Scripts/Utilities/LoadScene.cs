@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class LoadScene : MonoBehaviour
+{
+        public void AsyncLoading()
+        {
+        }
+    
+        public void SynchronousLoading()
+        {
+        }
+}

@@ -1,0 +1,6 @@
+using UnityEngine.EventSystems;
+
+public class TestEvent : EventTrigger
+{
+    
+}
