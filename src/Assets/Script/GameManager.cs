@@ -152,6 +152,8 @@ public class GameFlowManager : MonoSingleton<GameFlowManager>
     private void Start()
     {
         Data.ReadData();
+        MonoSingleton<Logger>.Instance.Info($"读取存档 金币:{Data.Money} 等级:{Data.PlayerLevel + 1}", FilterType.Gameflow);
+        TestLoadOneLevel(Data.PassLevel, true);
         string Path = "";
         for (int i = 1; i < 4; i++)
         {

@@ -1,6 +1,7 @@
 using Common;
 using DataLayerSpace;
 using Game.Play;
+using Mytools;
 using Utilities;
 using UnityEngine;
 using UnityEngine.UI;
