@@ -27,7 +27,7 @@ namespace UnityEngine
             public float Repeat;
         }
 
-        internal static IEnumerable<GameObject> SceneObjects() => _objects.Where(o => !o._destroyed).ToArray();
+        internal static IEnumerable<GameObject> SceneObjects() => _objects.Where(o => !o._destroyed && !o._isAsset).ToArray();
 
         internal static void Register(GameObject go)
         {
@@ -108,6 +108,22 @@ namespace UnityEngine
             Send(c, "Awake");
         }
 
+        /// <summary>OnEnable 与 OnDisable 成对发送，不重复</summary>
+        internal static void SendEnabled(Component c, bool enabled)
+        {
+            if (c._enableSent == enabled || c._destroyed)
+            {
+                return;
+            }
+            c._enableSent = enabled;
+            Send(c, enabled ? "OnEnable" : "OnDisable");
+            (c as Behaviour)?.OnEnabledChanged(enabled);
+            if (!enabled && c is MonoBehaviour m && !m.gameObject.activeInHierarchy)
+            {
+                StopCoroutines(m);
+            }
+        }
+
         internal static Component AddComponent(GameObject go, Type type)
         {
             foreach (RequireComponent require in type.GetCustomAttributes(typeof(RequireComponent), true))
@@ -129,10 +145,9 @@ namespace UnityEngine
             if (_suspend == 0 && !go._isAsset && go.activeInHierarchy)
             {
                 Awake(c);
-                if (!c._destroyed && (!(c is Behaviour b) || b.enabled))
+                if (!(c is Behaviour b) || b.enabled)
                 {
-                    Send(c, "OnEnable");
-                    (c as Behaviour)?.OnEnabledChanged(true);
+                    SendEnabled(c, true);
                 }
             }
             return c;
@@ -167,18 +182,12 @@ namespace UnityEngine
                         Awake(c);
                         if (!(c is Behaviour b) || b.enabled)
                         {
-                            Send(c, "OnEnable");
-                            (c as Behaviour)?.OnEnabledChanged(true);
+                            SendEnabled(c, true);
                         }
                     }
-                    else if (c._awoken && (!(c is Behaviour b) || b.enabled))
+                    else
                     {
-                        Send(c, "OnDisable");
-                        (c as Behaviour)?.OnEnabledChanged(false);
-                        if (c is MonoBehaviour m)
-                        {
-                            StopCoroutines(m);
-                        }
+                        SendEnabled(c, false);
                     }
                 }
             }
@@ -262,10 +271,7 @@ namespace UnityEngine
             {
                 return;
             }
-            if (c._awoken && active && (!(c is Behaviour b) || b.enabled))
-            {
-                Send(c, "OnDisable");
-            }
+            SendEnabled(c, false);
             if (c._awoken)
             {
                 Send(c, "OnDestroy");

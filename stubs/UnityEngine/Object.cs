@@ -220,6 +220,7 @@ namespace UnityEngine
         internal GameObject _gameObject;
         internal bool _awoken;
         internal bool _started;
+        internal bool _enableSent;
 
         public GameObject gameObject => _gameObject;
         public Transform transform => _gameObject?._transform;
@@ -275,8 +276,7 @@ namespace UnityEngine
                 _enabled = value;
                 if (_awoken && !_destroyed && gameObject.activeInHierarchy)
                 {
-                    Engine.Send(this, value ? "OnEnable" : "OnDisable");
-                    OnEnabledChanged(value);
+                    Engine.SendEnabled(this, value);
                 }
             }
         }

@@ -73,7 +73,7 @@ public class GameData
         Money = "1200";
         Gems = 0;
         PassLevel = 0;
-        WashSpeed = 0;
+        WashSpeed = 1;
         BarberSpeed = 1;
         InitSpeed = 1;
         CollectStar = 0;

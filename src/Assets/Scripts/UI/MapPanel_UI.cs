@@ -63,7 +63,15 @@ class MapPanelLocgic
 
     public void ChangeMapImg()
     {
-
+        _panel.ShowTopInfo();
+        //新生成的地图（旧的在帧末才销毁，新的是最后一个子物体）上的店铺按钮，依次对应各家店
+        var maps = _panel.transform.GetChild(0);
+        var shopBtns = maps.GetChild(maps.childCount - 1).GetComponentsInChildren<Button>();
+        for (int i = 0; i < shopBtns.Length; i++)
+        {
+            int index = i;
+            shopBtns[i].onClick.AddListener(() => _panel.LoadLevel(index));
+        }
     }
 }
 
@@ -86,12 +94,13 @@ public class MapPanel_UI : PanelBase
     private void Start()
     {
         _mapPanelLocgic = new MapPanelLocgic(this);
+        MonoSingleton<GameFlowManager>.Instance.ChangeMapImg = _mapPanelLocgic.ChangeMapImg;
         AddBtnClickListener("CloseBtn_U", () => { this.gameObject.SetActive(false); });
     }
     /// <summary>
     /// 显示顶部的API
     /// </summary>
-    private void ShowTopInfo()
+    public void ShowTopInfo()
     {
         FindWidget("EarningText_U").GetComponent<Text>().text = Global.UnitChange(MonoSingleton<GameFlowManager>.Instance.CalculateFixedEarn().ToString()) + "/分钟";
         FindWidget("MoneyText_U").GetComponent<Text>().text = Global.UnitChange(MonoSingleton<GameFlowManager>.Instance.Data.Money);
@@ -113,7 +122,7 @@ public class MapPanel_UI : PanelBase
     /// 关卡切换
     /// </summary>
     /// <param name="SelectBtn"></param>
-    private void LoadLevel(int SelectBtn)
+    public void LoadLevel(int SelectBtn)
     {
         if (MonoSingleton<GameFlowManager>.Instance.Data.CurLevel == SelectBtn)
         {
