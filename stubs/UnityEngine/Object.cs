@@ -147,7 +147,9 @@ namespace UnityEngine
 
         public T[] GetComponents<T>() => _components.Where(c => c is T && IsAlive(c)).Cast<T>().ToArray();
 
-        public T GetComponentInChildren<T>(bool includeInactive = false) => GetComponentsInChildren<T>(includeInactive).FirstOrDefault();
+        /// <summary>自身总是查找（不论是否激活），子物体只查激活的，除非 includeInactive</summary>
+        public T GetComponentInChildren<T>(bool includeInactive = false) =>
+            GetComponents<T>().Concat(_transform._children.ToArray().SelectMany(c => c.gameObject.GetComponentsInChildren<T>(includeInactive))).FirstOrDefault();
 
         public T[] GetComponentsInChildren<T>(bool includeInactive = false)
         {

@@ -1,8 +1,11 @@
 using System.Linq;
 using System.Numerics;
+using Common;
 using UnityEngine;
 using Xunit;
 using static Game.Tests.World;
+using Object = UnityEngine.Object;
+using Vector3 = UnityEngine.Vector3;
 
 namespace Game.Tests
 {
@@ -18,6 +21,296 @@ namespace Game.Tests
             var price = BigInteger.Parse(Basic.FixedConfig.HairPrices[0].LevelPrice[0].Earn);
             Assert.Equal(money + price, BigInteger.Parse(game.Data.Money));
             Assert.Equal(exp + price, BigInteger.Parse(game.Data.CurExp));
+        }
+
+        private static ClientBehaviour[] Clients => Object.FindObjectsOfType<ClientBehaviour>();
+
+        private static ClientState State(ClientBehaviour client) => client.GetClientState();
+
+        private static string Anim(Component c) => c.GetComponent<Animator>().GetCurrentAnimatorClipInfo(0)[0].clip.name;
+
+        private static void TapOrder(ClientBehaviour client) => ((GameObject)client.Get("_order")).GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+
+        private static ParticleCtrl[] Playing(ParticleType type) =>
+            Object.FindObjectsOfType<ParticleCtrl>().Where(p => p.type == type && p.particle.isPlaying).ToArray();
+
+        [Fact]
+        public void Customers_arrive_at_the_publicity_rate_walk_to_the_line_head_and_take_a_free_wait_seat()
+        {
+            var game = TypedShop();
+            game.Data.InitSpeed = 2;
+            var first = Clients.Single();
+            Assert.Same(game.SceneCrl.transform, first.transform.parent);
+            Assert.Equal("1人", TextOf("MainPane_U", "QueueText_U"));
+            Assert.True(RunUntil(() => State(first) == ClientState.FindWaitSeat, 5));
+            Assert.True(Vector3.Distance(game.StartPos.position, first.transform.position) <= 0.2f);
+            Assert.True(RunUntil(() => State(first) == ClientState.Wait, 5));
+            Assert.Same(first, game.Data.WaitSeats[0].GetClientBehaviour());
+            Assert.Equal("0人", TextOf("MainPane_U", "QueueText_U"));
+            // 下一位在 10 / (0.7 * InitSpeed) 秒后到
+            var interval = 10 / (0.7f * game.Data.InitSpeed);
+            Run(interval - 0.2f - Time.time);
+            Assert.Single(Clients);
+            Assert.True(RunUntil(() => Clients.Length == 2, 0.5f));
+        }
+
+        [Fact]
+        public void A_seated_customer_orders_gets_angry_after_3_s_leaves_after_27_s_and_a_tapped_order_sends_them_to_wash()
+        {
+            var game = TypedShop();
+            foreach (var washer in Object.FindObjectsOfType<WashBehaviour>())
+            {
+                Object.Destroy(washer.gameObject);
+            }
+            var first = Clients.Single();
+            Assert.True(RunUntil(() => State(first) == ClientState.Order, 10));
+            var order = OrderFactory.Instance.GetComponentInChildren<OrderBtn>();
+            Assert.Same(game.HairSprites["stage1_01_0"], order.transform.Find("Frame/Sprite").GetComponent<UnityEngine.UI.Image>().sprite);
+            Run(2.9f);
+            Assert.Equal("Breath", Anim(first));
+            Run(0.2f);
+            Assert.Equal("AngryStand", Anim(first));
+            Run(1f);
+            var angry = Playing(ParticleType.Angry).Single();
+            Run(27 - 4.1f - 0.2f);
+            Assert.Equal(ClientState.Order, State(first));
+            Assert.True(RunUntil(() => State(first) == ClientState.MoveToOut, 0.3f));
+            Assert.False(game.Data.WaitSeats[0].GetHaveClientState());
+            Assert.False(angry.particle.isPlaying);
+            Run(0.05f);
+            Assert.True(order == null);
+
+            var second = game.Data.WaitSeats[1].GetClientBehaviour();
+            Assert.Equal(ClientState.Order, State(second));
+            var fury = (ParticleCtrl)second.Get("angryParticle");
+            Assert.True(fury.particle.isPlaying);
+            TapOrder(second);
+            Assert.False(fury.particle.isPlaying);
+            Assert.True(second.HaveOrder);
+            Assert.Equal("1", TextOf("MainPane_U", "OrderNum_U"));
+            Assert.True(RunUntil(() => State(second) == ClientState.MoveToWash, 0.2f));
+        }
+
+        [Fact]
+        public void A_washer_washes_a_customer_at_a_free_wash_seat_for_5_s_over_the_wash_speed()
+        {
+            var game = TypedShop();
+            game.Data.WashSpeed = 2;
+            var washer = Object.FindObjectsOfType<WashBehaviour>().Single();
+            var client = Clients.Single();
+            Assert.True(RunUntil(() => washer.WashState == WashState.wash, 40));
+            var seat = game.Data.WashSeats[0];
+            Assert.Same(client, seat.GetClientBehaviour());
+            Assert.Equal(ClientState.Washing, State(client));
+            Assert.Equal("Wash", Anim(washer));
+            Assert.Single(Playing(ParticleType.PaoPao));
+            Run(2.5f - 0.15f);
+            Assert.Equal(ClientState.Washing, State(client));
+            Assert.True(RunUntil(() => State(client) != ClientState.Washing, 0.3f));
+            Assert.Contains(State(client), new[] { ClientState.FindBarberSeat, ClientState.MoveToBarber });
+            Assert.Empty(Playing(ParticleType.PaoPao));
+        }
+
+        [Fact]
+        public void A_hairdresser_cuts_for_10_s_over_the_barber_speed_tapping_doubles_it_and_hears_the_level_up()
+        {
+            var game = TypedShop();
+            Go("RayFind").AddComponent<RayFind>();
+            var hairdresser = Object.FindObjectsOfType<HairdresserBehaviour>().Single();
+            var client = Clients.Single();
+            Assert.True(RunUntil(() => (bool)hairdresser.Get("_barber"), 60));
+            Assert.Equal(ClientState.Barber, State(client));
+            var speed = game.OriginalBarberSpeed;
+            EngineHost.SetPointer(true, hairdresser.GetComponent<BoxCollider>());
+            Run(0.05f);
+            Assert.Equal(2 * speed, game.Data.BarberSpeed);
+            Assert.Single(Playing(ParticleType.SpeedUp));
+            Run(10 / (2 * speed) - 0.25f);
+            Assert.Equal(ClientState.Barber, State(client));
+            Assert.True(RunUntil(() => State(client) == ClientState.Pay, 0.4f));
+            EngineHost.SetPointer(false);
+            Run(0.05f);
+            Assert.Equal(speed, game.Data.BarberSpeed);
+            Assert.Empty(Playing(ParticleType.SpeedUp));
+
+            game.Data.Money = "1000000000";
+            game.BarberLvUp();
+            Assert.Contains(Playing(ParticleType.BarberUpgrade), p => p.transform.parent == hairdresser.Body);
+        }
+
+        [Fact]
+        public void A_customer_who_paid_walks_out_and_comes_back_as_the_next_customer_of_that_type()
+        {
+            var game = TypedShop();
+            var first = Clients.Single();
+            var head = first.transform.Find("Head");
+            Assert.True(RunUntil(() => State(first) == ClientState.MoveToOut, 90));
+            Assert.Equal(3, head.childCount);
+            Assert.True(RunUntil(() => !first.gameObject.activeSelf, 10));
+            Assert.True(Vector3.Distance(game.EndPos.position, first.transform.position) <= 1);
+            Run(0.05f);
+            Assert.Equal(2, head.childCount);
+            ClientsManager.Instance.InitGuest(first.Type, game.BornPos.position);
+            Assert.True(first.gameObject.activeSelf);
+            Assert.Same(first, ClientsManager.Instance.LineQueue.Last());
+            Assert.Equal(ClientState.MoveToLineHead, State(first));
+            Assert.True(head.Find("Hair").gameObject.activeSelf);
+        }
+
+        [Fact]
+        public void The_rich_visitor_comes_by_the_button_to_a_free_wait_seat_and_gets_a_perm()
+        {
+            var game = TypedShop();
+            var first = Clients.Single();
+            Assert.True(RunUntil(() => State(first) == ClientState.Order, 10));
+            Click("MainPane_U", "RichManBtn_U");
+            Assert.False(Widget("MainPane_U", "RichManBtn_U").activeSelf);
+            Run(0.05f);
+            Assert.False(game.HaveRichMan);
+            var rich = Clients.Single(c => c.Type == ClientType.Default);
+            Assert.Same(rich, game.Data.WaitSeats[1].GetClientBehaviour());
+            // 洗头工只接排队名单上的订单，贵客的单由玩家点
+            Assert.True(RunUntil(() => State(rich) == ClientState.Order, 10));
+            Run(0.1f);
+            TapOrder(rich);
+            var hairdresser = Object.FindObjectsOfType<HairdresserBehaviour>().Single();
+            Assert.True(RunUntil(() => hairdresser.Get("Perm") != null && hairdresser.barberSeat.GetClientBehaviour() == rich, 120));
+            Assert.Single(Playing(ParticleType.hairSmog));
+            Assert.Equal(ClientState.Barber, State(rich));
+            Assert.True(RunUntil(() => State(rich) == ClientState.Pay, 10.5f));
+            Assert.True((Object)hairdresser.Get("Perm") == null);
+        }
+
+        [Fact]
+        public void Particles_are_pooled_by_type_and_played_and_stopped_in_groups()
+        {
+            Scene();
+            var particles = ParticleManager.Instance;
+            var a = particles.PlayParticle(ParticleType.Happy, Vector3.zero);
+            a.StopParticle();
+            Assert.Same(a, particles.PlayParticle(ParticleType.Happy, Vector3.one));
+            Assert.True(a.particle.isPlaying);
+            var b = particles.PlayParticle(ParticleType.Happy, Vector3.zero).PlayOnce();
+            Assert.NotSame(a, b);
+            Run(b.particle.main.duration + 0.1f);
+            Assert.False(b.gameObject.activeSelf);
+            Assert.Same(b, particles.PlayParticle(ParticleType.Happy, Vector3.zero));
+
+            var group = new[] { particles.InitParticle(ParticleType.toufa, Vector3.zero), particles.InitParticle(ParticleType.paomo, Vector3.zero) }.ToList();
+            particles.AppendParticle("g", group);
+            var playing = particles.AppendPlay("g");
+            Assert.All(group, p => Assert.True(p.particle.isPlaying));
+            particles.AppendStop("g", playing);
+            Assert.All(group, p => Assert.False(p.gameObject.activeSelf));
+            particles.AppendPlay("g");
+            Assert.All(group, p => Assert.True(p.particle.isPlaying));
+        }
+
+        [Fact]
+        public void Hair_is_taken_from_the_pool_or_made_from_its_prefab_and_the_pool_keeps_four_of_a_type()
+        {
+            Fresh();
+            Prefabs();
+            var hairs = HairStyleManager.Instance;
+            var head = Go("Head").transform;
+            hairs.UseHair(HairType.Two, head);
+            Assert.Equal("hair1(Clone)", head.GetChild(0).name);
+            var kept = Enumerable.Range(0, 5).Select(i => Go("kept" + i).AddComponent<Hair>()).ToArray();
+            foreach (var hair in kept)
+            {
+                hairs.AddToDic(HairType.Two, hair);
+            }
+            Run(0.05f);
+            Assert.True(kept[4] == null);
+            for (int i = 0; i < 4; i++)
+            {
+                hairs.UseHair(HairType.Two, head);
+                Assert.Same(head, kept[i].transform.parent);
+            }
+            hairs.UseHair(HairType.Two, head);
+            Assert.Equal(6, head.childCount);
+        }
+
+        [Fact]
+        public void A_customer_takes_no_wait_seat_that_is_not_usable_and_waits_at_the_line_head()
+        {
+            var game = TypedShop();
+            game.Data.WaitSeats.ForEach(s => s.ChangeCanUseState(false));
+            var client = Clients.Single();
+            Assert.True(RunUntil(() => State(client) == ClientState.FindWaitSeat, 5));
+            Run(1);
+            Assert.Equal(ClientState.FindWaitSeat, State(client));
+            Assert.Equal("1人", TextOf("MainPane_U", "QueueText_U"));
+            game.Data.WaitSeats[2].ChangeCanUseState(true);
+            Assert.True(RunUntil(() => State(client) == ClientState.MoveToWait, 0.2f));
+            Assert.Same(client, game.Data.WaitSeats[2].GetClientBehaviour());
+        }
+
+        [Fact]
+        public void A_customer_waits_where_they_are_while_the_wash_seat_is_taken_or_the_barber_seat_is_being_cleaned()
+        {
+            var game = TypedShop();
+            var washSeat = game.Data.WashSeats[0];
+            var barberSeat = game.Data.BarberSeats[0];
+            washSeat.ChangeState(true);
+            barberSeat.Clearing = true;
+            var client = Clients.Single();
+            Assert.True(RunUntil(() => State(client) == ClientState.FindWashSeat, 30));
+            Run(1);
+            Assert.Equal(ClientState.FindWashSeat, State(client));
+            Assert.Same(client, game.Data.WaitSeats[0].GetClientBehaviour());
+            washSeat.ChangeState(false);
+            Assert.True(RunUntil(() => State(client) == ClientState.MoveToWash, 0.2f));
+            Assert.Same(client, washSeat.GetClientBehaviour());
+            Assert.True(RunUntil(() => State(client) == ClientState.FindBarberSeat, 30));
+            Run(1);
+            Assert.Equal(ClientState.FindBarberSeat, State(client));
+            barberSeat.Clearing = false;
+            Assert.True(RunUntil(() => State(client) == ClientState.MoveToBarber, 0.2f));
+            Assert.Same(client, barberSeat.GetClientBehaviour());
+        }
+        [Fact]
+        public void A_hairdresser_walks_over_to_a_customer_at_a_seat_that_has_no_hairdresser()
+        {
+            var game = TypedShop();
+            var own = game.Data.BarberSeats[0];
+            var other = game.Data.BarberSeats[1];
+            other.ChangeCanUse(true);
+            own.Clearing = true;
+            var hairdresser = Object.FindObjectsOfType<HairdresserBehaviour>().Single();
+            var client = Clients.Single();
+            Assert.True(RunUntil(() => State(client) == ClientState.Barber, 60));
+            Assert.Same(client, other.GetClientBehaviour());
+            Assert.True(RunUntil(() => (bool)hairdresser.Get("_barber"), 2));
+            Assert.True(Vector3.Distance(MyTools.FindPos.HairdresserPos(other.transform.position), hairdresser.transform.position) <= 0.1f);
+            Assert.True(other.hairdresser);
+            Assert.False(own.hairdresser);
+            Assert.True(RunUntil(() => State(client) == ClientState.Pay, 10.5f));
+        }
+    }
+
+    internal static partial class World
+    {
+        /// <summary>店铺开张；顾客预制体 Clients/Client{type}(_n) 按类型各一份（引擎里每个预制体存着自己的 _type）</summary>
+        public static GameFlowManager TypedShop()
+        {
+            var game = Scene(false);
+            var prefab = Resources.Load<GameObject>("Clients/Client1");
+            prefab.SetActive(false);
+            for (int type = 1; type <= 4; type++)
+            {
+                var typed = Object.Instantiate(prefab);
+                typed.GetComponent<ClientBehaviour>().Type = (ClientType)type;
+                EngineHost.PutResource($"Clients/Client{type}", typed);
+                for (int n = 1; n <= 4; n++)
+                {
+                    EngineHost.PutResource($"Clients/Client{type}_{n}", typed);
+                }
+            }
+            prefab.SetActive(true);
+            Shop(0);
+            Run(0.2f);
+            return game;
         }
     }
 }
