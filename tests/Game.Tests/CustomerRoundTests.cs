@@ -37,7 +37,7 @@ namespace Game.Tests
         [Fact]
         public void Customers_arrive_at_the_publicity_rate_walk_to_the_line_head_and_take_a_free_wait_seat()
         {
-            var game = TypedShop();
+            var game = Scene();
             game.Data.InitSpeed = 2;
             var first = Clients.Single();
             Assert.Same(game.SceneCrl.transform, first.transform.parent);
@@ -57,7 +57,7 @@ namespace Game.Tests
         [Fact]
         public void A_seated_customer_orders_gets_angry_after_3_s_leaves_after_27_s_and_a_tapped_order_sends_them_to_wash()
         {
-            var game = TypedShop();
+            var game = Scene();
             foreach (var washer in Object.FindObjectsOfType<WashBehaviour>())
             {
                 Object.Destroy(washer.gameObject);
@@ -94,7 +94,7 @@ namespace Game.Tests
         [Fact]
         public void A_washer_washes_a_customer_at_a_free_wash_seat_for_5_s_over_the_wash_speed()
         {
-            var game = TypedShop();
+            var game = Scene();
             game.Data.WashSpeed = 2;
             var washer = Object.FindObjectsOfType<WashBehaviour>().Single();
             var client = Clients.Single();
@@ -114,7 +114,7 @@ namespace Game.Tests
         [Fact]
         public void A_hairdresser_cuts_for_10_s_over_the_barber_speed_tapping_doubles_it_and_hears_the_level_up()
         {
-            var game = TypedShop();
+            var game = Scene();
             Go("RayFind").AddComponent<RayFind>();
             var hairdresser = Object.FindObjectsOfType<HairdresserBehaviour>().Single();
             var client = Clients.Single();
@@ -141,7 +141,7 @@ namespace Game.Tests
         [Fact]
         public void A_customer_who_paid_walks_out_and_comes_back_as_the_next_customer_of_that_type()
         {
-            var game = TypedShop();
+            var game = Scene();
             var first = Clients.Single();
             var head = first.transform.Find("Head");
             Assert.True(RunUntil(() => State(first) == ClientState.MoveToOut, 90));
@@ -160,7 +160,7 @@ namespace Game.Tests
         [Fact]
         public void The_rich_visitor_comes_by_the_button_to_a_free_wait_seat_and_gets_a_perm()
         {
-            var game = TypedShop();
+            var game = Scene();
             var first = Clients.Single();
             Assert.True(RunUntil(() => State(first) == ClientState.Order, 10));
             Click("MainPane_U", "RichManBtn_U");
@@ -234,7 +234,7 @@ namespace Game.Tests
         [Fact]
         public void A_customer_takes_no_wait_seat_that_is_not_usable_and_waits_at_the_line_head()
         {
-            var game = TypedShop();
+            var game = Scene();
             game.Data.WaitSeats.ForEach(s => s.ChangeCanUseState(false));
             var client = Clients.Single();
             Assert.True(RunUntil(() => State(client) == ClientState.FindWaitSeat, 5));
@@ -249,7 +249,7 @@ namespace Game.Tests
         [Fact]
         public void A_customer_waits_where_they_are_while_the_wash_seat_is_taken_or_the_barber_seat_is_being_cleaned()
         {
-            var game = TypedShop();
+            var game = Scene();
             var washSeat = game.Data.WashSeats[0];
             var barberSeat = game.Data.BarberSeats[0];
             washSeat.ChangeState(true);
@@ -272,7 +272,7 @@ namespace Game.Tests
         [Fact]
         public void A_hairdresser_walks_over_to_a_customer_at_a_seat_that_has_no_hairdresser()
         {
-            var game = TypedShop();
+            var game = Scene();
             var own = game.Data.BarberSeats[0];
             var other = game.Data.BarberSeats[1];
             other.ChangeCanUse(true);
@@ -286,31 +286,6 @@ namespace Game.Tests
             Assert.True(other.hairdresser);
             Assert.False(own.hairdresser);
             Assert.True(RunUntil(() => State(client) == ClientState.Pay, 10.5f));
-        }
-    }
-
-    internal static partial class World
-    {
-        /// <summary>店铺开张；顾客预制体 Clients/Client{type}(_n) 按类型各一份（引擎里每个预制体存着自己的 _type）</summary>
-        public static GameFlowManager TypedShop()
-        {
-            var game = Scene(false);
-            var prefab = Resources.Load<GameObject>("Clients/Client1");
-            prefab.SetActive(false);
-            for (int type = 1; type <= 4; type++)
-            {
-                var typed = Object.Instantiate(prefab);
-                typed.GetComponent<ClientBehaviour>().Type = (ClientType)type;
-                EngineHost.PutResource($"Clients/Client{type}", typed);
-                for (int n = 1; n <= 4; n++)
-                {
-                    EngineHost.PutResource($"Clients/Client{type}_{n}", typed);
-                }
-            }
-            prefab.SetActive(true);
-            Shop(0);
-            Run(0.2f);
-            return game;
         }
     }
 }

@@ -124,20 +124,10 @@ namespace Game.Tests
             Assert.Equal(new[] { "Umeng -- AdvFallNum post filed, Umeng is not init!" }, Log);
         }
 
-        /// <summary>声音字典是静态的：World.Fresh（引擎里换场景也一样）后还留着上一个世界的 AudioSource；新进程里它们是空的</summary>
-        private static void NewProcessSounds()
-        {
-            foreach (var name in new[] { "_musics", "_effects" })
-            {
-                ((Dictionary<SoundType, AudioSource>)typeof(SoundManager).GetField(name, System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).GetValue(null)).Clear();
-            }
-        }
-
         [Fact]
         public void Music_and_effects_play_on_audio_sources_and_the_mute_settings_are_kept_and_applied()
         {
             Fresh();
-            NewProcessSounds();
             var sound = SoundManager.Instance;
             sound.PlayMusic(SoundType.BGM);
             sound.PlayEffect(SoundType.Cashierdesk);
@@ -156,8 +146,7 @@ namespace Game.Tests
             Assert.False(upgrade.mute);
             Assert.Equal(new[] { 0.6f, 1f }, new[] { cashier.volume, upgrade.volume });
             // 重新启动：静音设置从存档读回，新放的音乐是静音的
-            EngineHost.Reset();
-            NewProcessSounds();
+            Fresh(keepSave: true);
             SoundManager.Instance.PlayMusic(SoundType.BGM);
             Assert.True(SoundManager.Instance.GetComponent<AudioSource>().mute);
             SoundManager.Instance.Is_music_mute = 1;
@@ -178,26 +167,10 @@ namespace Game.Tests
             Assert.Single(Log, l => l == vibrate);
         }
 
-        private static void TutorialObjects()
-        {
-            var canvas = GameObject.Find("Canvas").transform;
-            Go("MaskParent", canvas);
-            Go("FingerParent", canvas);
-            Prefab("UIMask", mask =>
-            {
-                Child(mask, "Hole").AddComponent<Image>();
-                Child(mask, "Bg");
-                var teach = Child(mask, "TeachText");
-                teach.AddComponent<TeacText>().Set("text", Child(teach, "Text").AddComponent<Text>());
-            }, "UI/UIMask");
-            Prefab("FingerObjcet", finger => finger.AddComponent<Image>(), "UI/FingerObjcet");
-        }
-
         [Fact]
         public void The_tutorial_mask_and_finger_follow_the_teaching_steps()
         {
             var game = Scene();
-            TutorialObjects();
             var fingers = GameObject.Find("FingerParent").transform;
             string Talk(GameObject mask) => mask.transform.GetChild(2).GetComponentInChildren<Text>().text;
             Vector3 Hole(GameObject mask) => mask.transform.GetChild(0).position;

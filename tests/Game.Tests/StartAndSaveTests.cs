@@ -18,11 +18,6 @@ namespace Game.Tests
         public void Launch_sets_up_the_ads_loads_scene_one_over_frames_and_the_game_reads_the_save_and_plays_music()
         {
             Fresh();
-            // 新进程里 SoundManager 的静态音源表是空的（别的测试留下的音源属于已销毁的物体）
-            foreach (var table in new[] { "_musics", "_effects" })
-            {
-                ((System.Collections.IDictionary)typeof(SoundManager).GetField(table, BindingFlags.Static | BindingFlags.NonPublic).GetValue(null)).Clear();
-            }
             Slider bar = null;
             EngineHost.SetScene(0, () =>
             {
@@ -86,7 +81,7 @@ namespace Game.Tests
             Assert.All(times.Skip(1).Zip(times, (b, a) => b - a), gap => Assert.InRange(gap, 1.95f, 2.1f));
             Assert.Equal(1, PlayerPrefs.GetInt("IsFirst"));
 
-            Relaunch();
+            Scene(keepSave: true);
             var later = Intro(2f);
             EngineHost.Step(0.05f);
             Assert.False(((GameObject)later.Get("_root")).activeSelf);
@@ -99,7 +94,7 @@ namespace Game.Tests
             game.Data.PassLevel = 1;
             MonoSingleton<DataManager>.Instance.SaveStaticData();
 
-            game = Relaunch();
+            game = Scene(keepSave: true);
             Assert.Equal(1, game.Data.CurLevel);
             Assert.Equal(-20f, game.SceneCrl.transform.position.x);
             Assert.Equal(new[] { 2, 2, 3 }, new[] { game.Data.BarberSeats.Count, game.Data.WashSeats.Count, game.Data.WaitSeats.Count });
@@ -152,7 +147,7 @@ namespace Game.Tests
             game.Data.ClientInfo.Level = 1;
             MonoSingleton<DataManager>.Instance.SaveData();
 
-            game = Relaunch();
+            game = Scene(keepSave: true);
             Assert.Equal("98765", game.Data.Money);
             Assert.Equal(4, game.Data.PlayerLevel);
             Assert.Equal(7, game.Data.Gems);
@@ -222,7 +217,7 @@ namespace Game.Tests
             var game = Scene();
             game.Data.PassLevel = 1;
             MonoSingleton<DataManager>.Instance.SaveStaticData();
-            game = Relaunch();
+            game = Scene(keepSave: true);
             game.Data.WasherInfo.Level = 3;
             MonoSingleton<DataManager>.Instance.SaveData();
 
@@ -254,32 +249,6 @@ namespace Game.Tests
 
     internal static partial class World
     {
-        /// <summary>重启游戏：引擎重新开始但不删存档，再搭场景 1（主相机、Main、GameFlowManager、主界面；三家店的预制体都放好，不来顾客）并走到店铺开张</summary>
-        public static GameFlowManager Relaunch()
-        {
-            EngineHost.Reset(PrefsFile);
-            UnityEngine.Random.InitState(7);
-            Basic = Resources.Load<LevelSetting>("Config/BasicConfig");
-            Heigest = Resources.Load<LevelSetting>("Config/HeigestConfig");
-            Debug.unityLogger.logEnabled = false;
-            Basic.FixedConfig.Reading();
-            Debug.unityLogger.logEnabled = true;
-            Log.Clear();
-            Prefabs();
-            for (int i = 0; i < 3; i++)
-            {
-                Shop(i);
-            }
-            Go("Main Camera").AddComponent<Camera>().tag = "MainCamera";
-            Go("Main").AddComponent<Main>();
-            var gameFlow = Go("GameFlowManager").AddComponent<GameFlowManager>();
-            gameFlow.BasicLevelSetting = Basic;
-            gameFlow.HeigestLevelSetting = Heigest;
-            MainPanel();
-            Run(0.2f);
-            return gameFlow;
-        }
-
         /// <summary>地图面板：子物体 0 放地图（先有一张旧的），顶部三个数字；MapRoot 预制体上三家店的按钮</summary>
         public static GameObject MapPanel()
         {

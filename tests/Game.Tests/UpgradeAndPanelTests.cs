@@ -29,18 +29,14 @@ namespace Game.Tests
         private static void Ad(int state) => External.JavaMessageDistributor.Instance.OnRewardVideoPlay("{\"state\":" + state + ",\"data\":\"\"}");
 
         /// <summary>场景 1 和店铺 0，放好这些面板（场景开始时就在，Awake 注册控件），走到店铺开张；before 在第一帧前做</summary>
-        private static GameFlowManager Open(Action before, params Func<Transform, GameObject>[] panels)
+        private static GameFlowManager Open(Action before, params Func<Transform, GameObject>[] panels) => Scene(() =>
         {
-            var game = Scene(false);
-            Shop(0);
             before?.Invoke();
             foreach (var panel in panels)
             {
                 panel(GameObject.Find("Canvas").transform);
             }
-            Run(0.2f);
-            return game;
-        }
+        });
 
         private static GameObject Lucky(Transform canvas) => Panel<LuckyPanel_UI>("LuckyPanel_U", canvas,
             "BackGround_U", "CloseBtn_U:Button", "GetMoneyBtn_U:Button", "GetGemsBtn_U:Button", "GetMoneyText_U:Text");
