@@ -42,7 +42,7 @@ namespace Game.Tests
             MakeAdButton(AdType.RewardVideo, pangle, () => completed++).GetComponent<Button>().onClick.Invoke();
             Assert.Contains(Bridge + "com.unity3d.player.UnityPlayerActivity.isRewardVideoLoaded()", Log);
             Assert.DoesNotContain(Log, l => l.Contains("playRewardVideo"));
-            Assert.Equal(Mytools.Global.AD_NOT_READY, CommonNotice.Instance.Content);
+            Assert.Equal(Mytools.Global.AD_NOT_READY, Notice);
             // 插件的回调：中断不算完成，成功只算一次
             JavaMessageDistributor.Instance.OnRewardVideoPlay("{\"state\":2,\"data\":\"\"}");
             Assert.Equal(0, completed);
@@ -362,7 +362,7 @@ namespace Game.Tests
             Run(0.8f);
             var text = (Text)CommonNotice.Instance.Get("_text");
             Assert.True(text.gameObject.activeSelf);
-            Assert.Equal("B", CommonNotice.Instance.Content);
+            Assert.Equal("B", Notice);
             Run(0.3f);
             Assert.False(text.gameObject.activeSelf);
         }

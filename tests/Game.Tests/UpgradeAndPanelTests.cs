@@ -20,7 +20,6 @@ namespace Game.Tests
     {
         private static GameFlowManager Gm => GameFlowManager.Instance;
         private static BigInteger Money => BigInteger.Parse(Gm.Data.Money);
-        private static string Notice => MonoSingleton<CommonNotice>.Instance.Content;
         private const string M = "MainPane_U";
         private static bool Shown(string panel) => Widget(panel, panel).activeSelf;
         private static Color ColorOf(string widget) => Widget(M, widget).GetComponent<Image>().color;

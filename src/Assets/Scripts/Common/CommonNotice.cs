@@ -14,11 +14,6 @@ namespace Common
 
         private ITimer _hideTimer;
 
-        /// <summary>
-        /// 最近一次提示的文字
-        /// </summary>
-        public string Content => _text != null ? _text.text : string.Empty;
-
         private void Awake()
         {
             if (_text == null)
