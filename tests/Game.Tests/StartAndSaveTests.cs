@@ -128,7 +128,7 @@ namespace Game.Tests
             Assert.All(game.Data.HairStyleInfos, h => Assert.True(h.IsFull));
             Assert.True(game.Data.BarberSeats[1].GetCanUse());
             Assert.Equal(2, Object.FindObjectsOfType<WashBehaviour>().Length);
-            Assert.Empty(Log.Where(l => l.Contains("Exception")));
+            Assert.DoesNotContain(Log, l => l.Contains("Exception"));
             Assert.Equal(1 + Basic.FixedConfig.WashSpeeds[0].levelWashSpeeds[full.WasherInfo.Level - 1].PracticalSpeed, game.Data.WashSpeed, 3);
         }
 
@@ -165,7 +165,7 @@ namespace Game.Tests
             Assert.Equal("4242", Saved().Money);
             Assert.True(game.Data.Timestamp > 0);
             Assert.Equal(game.Data.Timestamp, Saved().Timestamp);
-            Assert.Empty(Log.Where(l => l.Contains("Exception")));
+            Assert.DoesNotContain(Log, l => l.Contains("Exception"));
         }
 
         [Fact]
@@ -233,7 +233,7 @@ namespace Game.Tests
             Run(0.2f);
             Assert.Equal(1, game.Data.CurLevel);
             Assert.Equal(3, game.Data.WasherInfo.Level);
-            Assert.Empty(Log.Where(l => l.Contains("Exception")));
+            Assert.DoesNotContain(Log, l => l.Contains("Exception"));
             Assert.Equal(-20f, game.SceneCrl.transform.position.x);
         }
 
