@@ -286,15 +286,7 @@ namespace UnityEngine.AI
         [NonSerialized] private Vector3 _destination;
         [NonSerialized] private Vector3 _velocity;
 
-        public Vector3 destination
-        {
-            get => _hasPath ? _destination : transform.position;
-            set => SetDestination(value);
-        }
-
         public Vector3 velocity => _velocity;
-        public bool hasPath => _hasPath;
-        public float remainingDistance => _hasPath ? Vector3.Distance(transform.position, _destination) : 0;
 
         public bool SetDestination(Vector3 target)
         {

@@ -348,7 +348,6 @@ namespace UnityEngine
             go.transform.localPosition = source.transform.localPosition;
             go.transform.localRotation = source.transform.localRotation;
             go.transform.localScale = source.transform.localScale;
-            ((RectTransform)go.transform).sizeDelta = ((RectTransform)source.transform).sizeDelta;
             foreach (var c in source._components)
             {
                 if (c is Transform || c._destroyed)
@@ -494,8 +493,6 @@ namespace UnityEngine
         {
             _invokes.RemoveAll(i => i.Owner == owner && (method == null || i.Method == method));
         }
-
-        internal static bool IsInvoking(MonoBehaviour owner, string method) => _invokes.Any(i => i.Owner == owner && i.Method == method);
 
         private static void RunInvokes()
         {

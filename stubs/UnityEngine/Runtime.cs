@@ -11,28 +11,19 @@ namespace UnityEngine
     public static class Time
     {
         public static float deltaTime { get; private set; }
-        public static float unscaledDeltaTime { get; private set; }
         public static float time { get; private set; }
-        public static float unscaledTime { get; private set; }
         public static float realtimeSinceStartup { get; private set; }
-        public static int frameCount { get; private set; }
-        public static float timeScale { get; set; } = 1;
 
         internal static void Advance(float seconds)
         {
-            unscaledDeltaTime = seconds;
-            deltaTime = seconds * timeScale;
-            time += deltaTime;
-            unscaledTime += seconds;
+            deltaTime = seconds;
+            time += seconds;
             realtimeSinceStartup += seconds;
-            frameCount++;
         }
 
         internal static void Reset()
         {
-            deltaTime = unscaledDeltaTime = time = unscaledTime = realtimeSinceStartup = 0;
-            frameCount = 0;
-            timeScale = 1;
+            deltaTime = time = realtimeSinceStartup = 0;
         }
     }
 
@@ -200,12 +191,6 @@ namespace UnityEngine
         public static void Save() => File.WriteAllText(FilePath, JsonSerializer.Serialize(Values));
 
         public static bool HasKey(string key) => Values.ContainsKey(key);
-        public static void DeleteKey(string key)
-        {
-            Values.Remove(key);
-            Save();
-        }
-
         public static void DeleteAll()
         {
             Values.Clear();
@@ -216,9 +201,6 @@ namespace UnityEngine
         public static string GetString(string key, string defaultValue = "") => Values.TryGetValue(key, out var v) ? v : defaultValue;
         public static void SetInt(string key, int value) => Set(key, value.ToString());
         public static int GetInt(string key, int defaultValue = 0) => Values.TryGetValue(key, out var v) && int.TryParse(v, out var i) ? i : defaultValue;
-        public static void SetFloat(string key, float value) => Set(key, value.ToString(System.Globalization.CultureInfo.InvariantCulture));
-        public static float GetFloat(string key, float defaultValue = 0) =>
-            Values.TryGetValue(key, out var v) && float.TryParse(v, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out var f) ? f : defaultValue;
     }
 
     public static class Screen

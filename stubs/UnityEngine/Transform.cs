@@ -71,8 +71,6 @@ namespace UnityEngine
             set => rotation = Quaternion.LookRotation(value);
         }
 
-        public Vector3 right => rotation * Vector3.right;
-        public Vector3 up => rotation * Vector3.up;
 
         public Vector3 TransformPoint(Vector3 point) => position + rotation * Vector3.Scale(lossyScale, point);
 
@@ -125,32 +123,13 @@ namespace UnityEngine
             return current;
         }
 
-        public int GetSiblingIndex() => _parent == null ? 0 : _parent._children.IndexOf(this);
-
-        public bool IsChildOf(Transform p)
-        {
-            for (var t = this; t != null; t = t._parent)
-            {
-                if (t == p)
-                {
-                    return true;
-                }
-            }
-            return false;
-        }
-
         public IEnumerator GetEnumerator() => _children.ToArray().GetEnumerator();
     }
 
+
+
     public sealed class RectTransform : Transform
     {
-        public Vector2 sizeDelta;
-
-        public Vector2 anchoredPosition
-        {
-            get => localPosition;
-            set => localPosition = value;
-        }
     }
 
     public static class RectTransformUtility

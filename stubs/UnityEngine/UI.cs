@@ -57,11 +57,7 @@ namespace UnityEngine.EventSystems
     {
     }
 
-    public class BaseEventData
-    {
-    }
-
-    public class PointerEventData : BaseEventData
+    public class PointerEventData
     {
         public Vector2 position;
     }
@@ -133,9 +129,6 @@ namespace UnityEngine.UI
 
     public class Selectable : UIBehaviour
     {
-        public bool interactable = true;
-
-        public Image image => GetComponent<Image>();
     }
 
     public class Button : Selectable
@@ -182,8 +175,6 @@ namespace UnityEngine.UI
         }
 
         public SliderEvent onValueChanged = new SliderEvent();
-        public float minValue;
-        public float maxValue = 1;
         [SerializeField] private float m_Value;
 
         public float value
@@ -191,7 +182,7 @@ namespace UnityEngine.UI
             get => m_Value;
             set
             {
-                var v = Mathf.Clamp(value, minValue, maxValue);
+                var v = Mathf.Clamp01(value);
                 if (v == m_Value)
                 {
                     return;

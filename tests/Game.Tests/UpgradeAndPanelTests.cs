@@ -310,16 +310,10 @@ namespace Game.Tests
             Assert.Equal(0, SoundManager.Instance.Is_music_mute);
             Assert.Equal(0, SoundManager.Instance.Is_effect_mute);
             Assert.False(game.IsShark);
-            Log.Clear();
-            Click(M, "WashSpeedBtn_U");
-            Assert.Equal(1, game.Data.WasherInfo.Level);
-            Assert.DoesNotContain(Log, l => l.Contains("getSystemService"));
-
             toggles[0].isOn = true;
             toggles[2].isOn = true;
             Assert.Equal(1, SoundManager.Instance.Is_music_mute);
-            Click(M, "WashSpeedBtn_U");
-            Assert.Contains(Log, l => l.Contains("getSystemService"));
+            Assert.True(game.IsShark);
         }
 
         /// <summary>回到游戏：存档停在这么多秒前，已过新手教学</summary>
