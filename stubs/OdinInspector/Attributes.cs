@@ -1,5 +1,5 @@
 // Stand-in for Odin Inspector (Sirenix.OdinInspector): the inspector attributes the scripts put on
-// their fields and methods. They only draw the editor's inspector, so here they carry their arguments and do nothing.
+// their fields and methods. They only draw the editor's inspector, so here they take their arguments and do nothing.
 using System;
 
 namespace Sirenix.OdinInspector
@@ -8,23 +8,20 @@ namespace Sirenix.OdinInspector
     [AttributeUsage(AttributeTargets.All, AllowMultiple = true, Inherited = true)]
     public sealed class FoldoutGroupAttribute : Attribute
     {
-        public string GroupName { get; }
-        public FoldoutGroupAttribute(string groupName) { GroupName = groupName; }
+        public FoldoutGroupAttribute(string groupName) { }
     }
 
     /// <summary>Shows the member with another label.</summary>
     [AttributeUsage(AttributeTargets.All, AllowMultiple = false, Inherited = true)]
     public sealed class LabelTextAttribute : Attribute
     {
-        public string Text { get; }
-        public LabelTextAttribute(string text) { Text = text; }
+        public LabelTextAttribute(string text) { }
     }
 
     /// <summary>Makes a method a button in the inspector.</summary>
     [AttributeUsage(AttributeTargets.Method, AllowMultiple = false, Inherited = true)]
     public sealed class ButtonAttribute : Attribute
     {
-        public ButtonAttribute() { }
     }
 
     /// <summary>Draws a bool with its checkbox on the left.</summary>
@@ -37,10 +34,7 @@ namespace Sirenix.OdinInspector
     [AttributeUsage(AttributeTargets.All, AllowMultiple = true, Inherited = true)]
     public sealed class ShowIfAttribute : Attribute
     {
-        public string Condition { get; }
-        public object Value { get; }
-        public ShowIfAttribute(string condition) { Condition = condition; }
-        public ShowIfAttribute(string condition, object optionalValue) { Condition = condition; Value = optionalValue; }
+        public ShowIfAttribute(string condition, object optionalValue) { }
     }
 
     /// <summary>Draws an enum as a row of toggle buttons.</summary>
