@@ -269,6 +269,7 @@ namespace Game.Tests
             Assert.True(RunUntil(() => State(client) == ClientState.MoveToBarber, 0.2f));
             Assert.Same(client, barberSeat.GetClientBehaviour());
         }
+
         [Fact]
         public void A_hairdresser_walks_over_to_a_customer_at_a_seat_that_has_no_hairdresser()
         {

@@ -40,32 +40,19 @@ public class JointLoader : MonoSingleton<JointLoader>
     public class LoadOperation
     {
         private Action<GameObject> _loaded;
-        private bool _isDone;
-        private GameObject _level;
 
         /// <summary>
-        /// 加载完成的回调，已完成则立即执行
+        /// 加载完成的回调
         /// </summary>
         public LoadOperation OnLoaded(Action<GameObject> action)
         {
-            if (_isDone)
-            {
-                action?.Invoke(_level);
-            }
-            else
-            {
-                _loaded += action;
-            }
+            _loaded += action;
             return this;
         }
 
         internal void Complete(GameObject level)
         {
-            _isDone = true;
-            _level = level;
-            var loaded = _loaded;
-            _loaded = null;
-            loaded?.Invoke(level);
+            _loaded?.Invoke(level);
         }
     }
 }
