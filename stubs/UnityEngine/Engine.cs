@@ -167,10 +167,6 @@ namespace UnityEngine
             }
             foreach (var t in Subtree(go.transform))
             {
-                if (t.gameObject.activeSelf != true && t.gameObject != go)
-                {
-                    continue;
-                }
                 foreach (var c in t.gameObject._components.ToArray())
                 {
                     if (c._destroyed)
@@ -237,12 +233,11 @@ namespace UnityEngine
             }
             if (target is GameObject go)
             {
-                var wasActive = go.activeInHierarchy;
                 foreach (var t in WholeSubtree(go.transform).Reverse().ToArray())
                 {
                     foreach (var c in t.gameObject._components.ToArray())
                     {
-                        DestroyComponent(c, wasActive && t.gameObject.activeInHierarchy);
+                        DestroyComponent(c);
                     }
                     t.gameObject._destroyed = true;
                 }
@@ -256,7 +251,7 @@ namespace UnityEngine
             }
             else if (target is Component c)
             {
-                DestroyComponent(c, c.gameObject.activeInHierarchy);
+                DestroyComponent(c);
                 c.gameObject._components.Remove(c);
             }
             else
@@ -265,7 +260,7 @@ namespace UnityEngine
             }
         }
 
-        private static void DestroyComponent(Component c, bool active)
+        private static void DestroyComponent(Component c)
         {
             if (c._destroyed)
             {
