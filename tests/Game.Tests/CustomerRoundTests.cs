@@ -3,6 +3,7 @@ using System.Numerics;
 using Common;
 using UnityEngine;
 using Xunit;
+using static Example.Scene;
 using static Game.Tests.World;
 using Object = UnityEngine.Object;
 using Vector3 = UnityEngine.Vector3;

@@ -12,6 +12,7 @@ using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Utilities;
 using Xunit;
+using static Example.Scene;
 using static Game.Tests.World;
 using Object = UnityEngine.Object;
 

@@ -8,6 +8,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Utilities;
 using Xunit;
+using static Example.Scene;
 using static Game.Tests.World;
 
 namespace Game.Tests

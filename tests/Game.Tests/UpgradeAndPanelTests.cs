@@ -9,6 +9,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Utilities;
 using Xunit;
+using static Example.Scene;
 using static Game.Tests.World;
 using Global = Mytools.Global;
 using Object = UnityEngine.Object;
