@@ -1,7 +1,7 @@
 // Stand-in for the Unity engine (UnityEngine): scene loading (UnityEngine.SceneManagement), the Android bridge
-// (no Java VM: each call is logged and answers its type's default), and the host side that the example and the
-// tests use in the engine's place: step frames, say what each scene sets up, put objects at Resources paths,
-// start afresh.
+// (no Java VM: each call is logged and answers its type's default, or a stand-in object where the answer is an
+// object), and the host side that the example and the tests use in the engine's place: step frames, say what
+// each scene sets up, put objects at Resources paths, start afresh.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -43,10 +43,11 @@ namespace UnityEngine
 
         public void Call(string methodName, params object[] args) => Log($"{_className}.{methodName}", args);
 
+        /// <summary>对象类型的结果给一个替身对象，其余给默认值</summary>
         public T Call<T>(string methodName, params object[] args)
         {
             Log($"{_className}.{methodName}", args);
-            return default;
+            return Answer<T>($"{_className}.{methodName}");
         }
 
         public void CallStatic(string methodName, params object[] args) => Log($"{_className}.{methodName}", args);
@@ -61,8 +62,10 @@ namespace UnityEngine
         public T GetStatic<T>(string fieldName)
         {
             Log($"{_className}.{fieldName}", Array.Empty<object>());
-            return typeof(T) == typeof(AndroidJavaObject) ? (T)(object)new AndroidJavaObject($"{_className}.{fieldName}") : default;
+            return Answer<T>($"{_className}.{fieldName}");
         }
+
+        private static T Answer<T>(string name) => typeof(T) == typeof(AndroidJavaObject) ? (T)(object)new AndroidJavaObject(name) : default;
 
         public void Dispose()
         {

@@ -180,6 +180,11 @@ namespace Game.Tests
             Assert.Equal(ClientState.Barber, State(rich));
             Assert.True(RunUntil(() => State(rich) == ClientState.Pay, 10.5f));
             Assert.True((Object)hairdresser.Get("Perm") == null);
+            // 按钮过一阵又随机出现，10 秒后收起
+            var button = Widget("MainPane_U", "RichManBtn_U");
+            Assert.True(RunUntil(() => button.activeSelf, 60));
+            Run(10.1f);
+            Assert.False(button.activeSelf);
         }
 
         [Fact]

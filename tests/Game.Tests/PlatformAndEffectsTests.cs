@@ -159,7 +159,7 @@ namespace Game.Tests
         {
             var game = Scene();
             game.Data.Money = "100000000";
-            var vibrate = Bridge + $"{Activity}.getSystemService(vibrator)";
+            var vibrate = Bridge + $"{Activity}.getSystemService.vibrate(100)";
             var level = game.Data.WasherInfo.Level;
             Click("MainPane_U", "WashSpeedBtn_U");
             game.IsShark = false;
@@ -175,9 +175,7 @@ namespace Game.Tests
             var fingers = GameObject.Find("FingerParent").transform;
             string Talk(GameObject mask) => mask.transform.GetChild(2).GetComponentInChildren<Text>().text;
             Vector3 Hole(GameObject mask) => mask.transform.GetChild(0).position;
-            // 开店时教学还没开始（Default）：开场白
-            game.Data.TeachType = TeachType.Default;
-            game.InitOneClient();
+            // 新存档（GameStart）开店：开场白
             Assert.Equal(TeachType.Order, game.Data.TeachType);
             var mask = GameObject.Find("MaskParent").transform.GetChild(0).gameObject;
             Assert.True(mask.activeSelf);
@@ -334,7 +332,7 @@ namespace Game.Tests
             var scroll = Go("Map").AddComponent<ScrollRect>();
             scroll.content = (RectTransform)Go("Content", scroll.transform).transform;
             var map = Build("MapScroll", null, go => go.AddComponent<MapScroll>().Set("_scroll", scroll)).GetComponent<MapScroll>();
-            var storePanel = Build("StorePanel", null, go =>
+            var storePanel = Build("StorePanel_U", null, go =>
             {
                 go.AddComponent<PanelBase>();
                 go.AddComponent<UIbehaviour>();
@@ -418,7 +416,9 @@ namespace Game.Tests
             Logger.Instance.Warning("b", FilterType.AD);
             Logger.Instance.Error("c", FilterType.Umeng);
             Logger.Instance.Info("d");
-            Assert.Equal(new[] { "Gameflow -- a", "Umeng -- c" }, Log);
+            Logger.Instance.Set("_allowLogs", FilterType.All);
+            Logger.Instance.Info("e");
+            Assert.Equal(new[] { "Gameflow -- a", "Umeng -- c", "Undefine -- e" }, Log);
         }
     }
 }

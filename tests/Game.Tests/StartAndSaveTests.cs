@@ -146,6 +146,7 @@ namespace Game.Tests
             game.Data.WasherInfo.Level = 2;
             game.Data.HairdresserInfo.Level = 3;
             game.Data.ClientInfo.Level = 1;
+            game.Data.TeachType = TeachType.Default;
             MonoSingleton<DataManager>.Instance.SaveData();
 
             game = Scene(keepSave: true);
@@ -217,6 +218,7 @@ namespace Game.Tests
         {
             var game = Scene();
             game.Data.PassLevel = 1;
+            game.Data.TeachType = TeachType.Default;
             MonoSingleton<DataManager>.Instance.SaveStaticData();
             game = Scene(keepSave: true);
             game.Data.WasherInfo.Level = 3;

@@ -334,6 +334,7 @@ namespace Game.Tests
             Return(600);
             var away = 600 + DateTimeOffset.Now.ToUnixTimeSeconds() - left;
             Assert.True(Shown("OfflinePanel_U"));
+            Assert.Equal(TeachType.Default, Gm.Data.TeachType);
             var sum = BigInteger.Parse(TextOf("OfflinePanel_U", "EarningText_U"));
             Assert.InRange(sum, OfflineSum(600), OfflineSum(away));
             Assert.Equal(Global.UnitChange((sum * 2).ToString()), Widget("OfflinePanel_U", "DoubleGet_U").transform.GetChild(0).GetComponent<Text>().text);
@@ -399,10 +400,18 @@ namespace Game.Tests
             game.Data.HairStyleInfos.ForEach(h => h.IsFull = true);
             game.Data.Money = "100000";
             Assert.False(game.EligiblePass());
+            Log.Clear();
             Click(M, "ClientSpeedBtn_U");
             Assert.True(unlock.activeSelf);
             Assert.Equal(1, game.Data.PassLevel);
             Assert.Same(sprites[1], unlock.transform.Find("ShopImg").GetComponent<Image>().sprite);
+            Assert.Contains("AndroidJavaObject: com.umeng.analytics.game.UMGameAgent.finishLevel(BarberLevel1)", Log);
+            Assert.DoesNotContain("AndroidJavaObject: com.umeng.analytics.game.UMGameAgent.startLevel(BarberLevel1)", Log);
+            // 关掉面板不再跳过一家店；再打开来领新店
+            Click("UnLockMapPanel", "CloseBtn_U");
+            Assert.False(unlock.activeSelf);
+            Assert.Equal(1, game.Data.PassLevel);
+            unlock.SetActive(true);
 
             var oldShop = game.SceneCrl;
             Click("UnLockMapPanel", "GetMapBtn_U");
@@ -446,6 +455,10 @@ namespace Game.Tests
             }
             Assert.Equal(0.1f, Widget(M, "GiveLikeSlider_U").GetComponent<Image>().fillAmount, 3);
             Assert.Equal(0.05f, Widget(M, "GiveHeartSlider_U").GetComponent<Image>().fillAmount, 3);
+            // 星星条满了，爱心条照样涨
+            Widget(M, "GiveLikeSlider_U").GetComponent<Image>().fillAmount = 1;
+            game.Call("CollectHeartDataUIChange");
+            Assert.Equal(0.1f, Widget(M, "GiveHeartSlider_U").GetComponent<Image>().fillAmount, 3);
 
             var origin = GameObject.Find("Collect").transform.Find("Origin");
             var target = GameObject.Find("Collect").transform.Find("Target");
@@ -459,6 +472,14 @@ namespace Game.Tests
                 Assert.All(flies, f => Assert.True(Vector3.Distance(target.position, f.transform.position) < 0.01f));
                 Assert.Empty(origin.GetComponentsInChildren<Fly>());
             }
+            // 重启：两条进度按存档恢复
+            Scene(() =>
+            {
+                Widget(M, "GiveLikeSlider_U").GetComponent<Image>().fillAmount = 0.5f;
+                Widget(M, "GiveHeartSlider_U").GetComponent<Image>().fillAmount = 0.5f;
+            }, keepSave: true);
+            Assert.Equal(0.1f, Widget(M, "GiveLikeSlider_U").GetComponent<Image>().fillAmount, 3);
+            Assert.Equal(0.1f, Widget(M, "GiveHeartSlider_U").GetComponent<Image>().fillAmount, 3);
         }
     }
 }

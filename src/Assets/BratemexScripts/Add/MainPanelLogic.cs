@@ -615,12 +615,12 @@ public class MainPanelLogic
         var likeSlider = _panel.FindWidget("GiveLikeSlider_U");
         var heartSlier = _panel.FindWidget("GiveHeartSlider_U");
 
-        if (likeSlider.GetComponent<Image>().fillAmount >= 1)
+        if (isStar && likeSlider.GetComponent<Image>().fillAmount >= 1)
         {
             return;
         }
 
-        if (likeSlider.GetComponent<Image>().fillAmount >= 1)
+        if (!isStar && heartSlier.GetComponent<Image>().fillAmount >= 1)
         {
             return;
         }

@@ -93,6 +93,7 @@ public class MainPanel_UI : PanelBase
         });
 
         OriginalDataToUI();
+        _mainPanelLogic.OriginalCollectItems();
         FindWidget("HairUnlockImg_U").SetActive(false);
         FindWidget("LvUpHeadImg_U").SetActive(false);
     }
@@ -138,6 +139,7 @@ public class MainPanel_UI : PanelBase
         if (timer > 15f && !MonoSingleton<GameFlowManager>.Instance.HaveRichMan)
         {
             timer = 0;
+            _mainPanelLogic.RichManBtn();
         }
         if (_mainPanelLogic.StartSlider)
         {

@@ -18,7 +18,6 @@ public class UnLockMapPanel : PanelBase
         });
         AddBtnClickListener("CloseBtn_U", () =>
         {
-            MonoSingleton<GameFlowManager>.Instance.Data.PassLevel++;
             this.gameObject.SetActive(false);
         });
         MonoSingleton<GameFlowManager>.Instance.OpenUnlockMap += OpenSelf;
@@ -33,7 +32,7 @@ public class UnLockMapPanel : PanelBase
     {
         MonoSingleton<GameFlowManager>.Instance.Data.PassLevel++;
         MonoSingleton<Umeng>.Instance.ChapterOnce(SystemInfo.deviceUniqueIdentifier, MonoSingleton<GameFlowManager>.Instance.Data.PassLevel);
-        MonoSingleton<Umeng>.Instance.ChapterStartLevel(MonoSingleton<GameFlowManager>.Instance.Data.PassLevel - 1);
+        MonoSingleton<Umeng>.Instance.ChapterFinishLevel(MonoSingleton<GameFlowManager>.Instance.Data.PassLevel - 1);
         MonoSingleton<Umeng>.Instance.ChapterStartLevel(MonoSingleton<GameFlowManager>.Instance.Data.PassLevel);
         MonoSingleton<DataManager>.Instance.SaveData();
         this.gameObject.SetActive(true);

@@ -8,10 +8,10 @@ namespace Utilities
     [Flags]
     public enum FilterType
     {
-        None = 0,
+        None = 1 << 3,
         Gameflow = 1,
         AD = 1 << 1,
         Umeng = 1 << 2,
-        All = Gameflow | AD | Umeng,
+        All = None | Gameflow | AD | Umeng,
     }
 }

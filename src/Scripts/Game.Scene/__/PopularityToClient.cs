@@ -20,7 +20,7 @@ public class PopularityToClient : MonoBehaviour
         MonoSingleton<GameFlowManager>.Instance.InitOneClient = () =>
         {
             _timer = 50;
-            if (MonoSingleton<GameFlowManager>.Instance.Data.TeachType == TeachType.Default && MonoSingleton<MaskManager>.Instance.Finger == null)
+            if (MonoSingleton<GameFlowManager>.Instance.Data.TeachType == TeachType.GameStart && MonoSingleton<MaskManager>.Instance.Finger == null)
             {
                 MonoSingleton<GameFlowManager>.Instance.Data.TeachType = TeachType.Order;
                 MonoSingleton<DataManager>.Instance.SaveData();

@@ -14,7 +14,7 @@ public class OpenStoreBtn : UIbehaviour
 
         _button?.onClick.AddListener(() =>
         {
-            _panel = MonoSingleton<UImanager>.Instance.FindWeiget("StorePanel", "StorePanel");
+            _panel = MonoSingleton<UImanager>.Instance.FindWeiget("StorePanel_U", "StorePanel_U");
             if (_panel != null)
             {
                 _panel.SetActive(true);
