@@ -82,19 +82,19 @@ public class DataLayer
         WashSpeed = 1;
         BarberSpeed = 1;
         InitSpeed = 1;
-        BarberSeats = new List<BarberSeat>();
-        WaitSeats = new List<WaitSeat>();
-        WashSeats = new List<WashSeat>();
+        BarberSeats = new List<BarberSeat>(BarberSeats);
+        WaitSeats = new List<WaitSeat>(WaitSeats);
+        WashSeats = new List<WashSeat>(WashSeats);
         WasherNum = 1;
         HairdresserNum = 1;
         LevelInfo levelInfo = GameFlowManager.Instance.BasicLevelSetting.GetLevelInfo(index);
         HairStyleInfos = new List<HairStyleInfo>();
         for (int i = 0; i < levelInfo.HairStyleInfos.Length; i++)
         {
-            HairStyleInfos.Add(levelInfo.HairStyleInfos[i]); //发型界面初始化
+            HairStyleInfos.Add(levelInfo.HairStyleInfos[i].Clone()); //发型界面初始化
         }
-        HairdresserInfo = levelInfo.HairdresserInfo; //理发师信息初始化
-        WasherInfo = levelInfo.WasherInfo;           //洗发师信息初始化
+        HairdresserInfo = levelInfo.HairdresserInfo.Clone(); //理发师信息初始化
+        WasherInfo = levelInfo.WasherInfo.Clone();           //洗发师信息初始化
         int j = 0;
         foreach (var barberSeat in BarberSeats)
         {

@@ -130,6 +130,7 @@ public class ParticleCtrl : MonoBehaviour
 
     public void SetParticlePosition(Vector3 position,Transform parent)
     {
+        _canAddSelf = true; //从池里取出，用完可以再回池
         if (parent == null)
         {
             particle.transform.SetParent(MonoSingleton<GameFlowManager>.Instance.SceneCrl.transform, false);
@@ -211,6 +212,10 @@ public class ParticleCtrl : MonoBehaviour
     bool _canAddSelf = true;
     protected void AddSelfToPool()
     {
+        if (!_canAddSelf)
+        {
+            return;
+        }
         _canAddSelf = false;
         ParticleManager.Instance.AddParticleToDic(type, this);
     }
@@ -405,6 +410,10 @@ public class ParticleManager : MonoSingleton<ParticleManager>
                 index = i;
                 break;
             }
+        }
+        if (!tmp.ContainsKey(group))
+        {
+            return null;
         }
         tmp[group].ForEach((ParticleCtrl ctrl) =>
         {

@@ -122,6 +122,7 @@ namespace UnityEngine
     public struct AnimatorStateInfo
     {
         public int fullPathHash;
+        public int shortNameHash;
         public float length;
         public bool loop;
         public float normalizedTime;
@@ -157,6 +158,8 @@ namespace UnityEngine
 
         public void StartPlayback() => _playback = true;
 
+        public static int StringToHash(string name) => StringComparer.Ordinal.GetHashCode(name);
+
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
         {
             if (_state == null)
@@ -167,6 +170,7 @@ namespace UnityEngine
             {
                 name = _state,
                 fullPathHash = StringComparer.Ordinal.GetHashCode(_state),
+                shortNameHash = StringToHash(_state),
                 length = Length(_state),
                 loop = false,
                 normalizedTime = _normalizedTime,

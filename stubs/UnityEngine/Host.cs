@@ -30,10 +30,18 @@ namespace UnityEngine
     {
         private readonly string _className;
 
-        public AndroidJavaObject(string className, params object[] args)
+        public AndroidJavaObject(string className, params object[] args) : this(className, true, args)
+        {
+        }
+
+        /// <summary>logged 为 false 时不记新建：AndroidJavaClass（只是找到这个类）和桥答出的替身对象</summary>
+        private protected AndroidJavaObject(string className, bool logged, object[] args)
         {
             _className = className;
-            Log("new " + className, args);
+            if (logged)
+            {
+                Log("new " + className, args);
+            }
         }
 
         private static void Log(string call, object[] args)
@@ -65,7 +73,7 @@ namespace UnityEngine
             return Answer<T>($"{_className}.{fieldName}");
         }
 
-        private static T Answer<T>(string name) => typeof(T) == typeof(AndroidJavaObject) ? (T)(object)new AndroidJavaObject(name) : default;
+        private static T Answer<T>(string name) => typeof(T) == typeof(AndroidJavaObject) ? (T)(object)new AndroidJavaObject(name, false, null) : default;
 
         public void Dispose()
         {
@@ -74,7 +82,7 @@ namespace UnityEngine
 
     public class AndroidJavaClass : AndroidJavaObject
     {
-        public AndroidJavaClass(string className) : base(className)
+        public AndroidJavaClass(string className) : base(className, false, null)
         {
         }
     }

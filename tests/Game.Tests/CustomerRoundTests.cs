@@ -18,10 +18,28 @@ namespace Game.Tests
             var game = Scene();
             var money = BigInteger.Parse(game.Data.Money);
             var exp = BigInteger.Parse(game.Data.CurExp);
+            // 只有这一位顾客
+            GameObject.Find("PopularityToClient").SetActive(false);
             Assert.True(RunUntil(() => BigInteger.Parse(game.Data.Money) > money, 120), string.Join("\n", Log.TakeLast(40)));
             var price = BigInteger.Parse(Basic.FixedConfig.HairPrices[0].LevelPrice[0].Earn);
             Assert.Equal(money + price, BigInteger.Parse(game.Data.Money));
             Assert.Equal(exp + price, BigInteger.Parse(game.Data.CurExp));
+            // 付了钱，柜台上那本订单收走
+            Assert.Empty(OrderFactory.Instance.Books);
+            Assert.Equal("0", TextOf("MainPane_U", "OrderNum_U"));
+        }
+
+        [Fact]
+        public void A_quiet_customer_orders_nothing_and_after_the_cut_walks_out_without_paying()
+        {
+            var game = Scene();
+            var quiet = Clients.Single();
+            quiet.Type = ClientType.NoTalk;
+            var money = game.Data.Money;
+            Assert.True(RunUntil(() => State(quiet) == ClientState.Pay, 120), string.Join("\n", Log.TakeLast(40)));
+            Assert.True(RunUntil(() => !quiet.gameObject.activeSelf, 20));
+            Assert.True(Vector3.Distance(game.EndPos.position, quiet.transform.position) <= 1);
+            Assert.Equal(money, game.Data.Money);
         }
 
         private static ClientBehaviour[] Clients => Object.FindObjectsOfType<ClientBehaviour>();
@@ -156,6 +174,14 @@ namespace Game.Tests
             Assert.Same(first, ClientsManager.Instance.LineQueue.Last());
             Assert.Equal(ClientState.MoveToLineHead, State(first));
             Assert.True(head.Find("Hair").gameObject.activeSelf);
+            var queue = ClientsManager.Instance.LineQueue.Count;
+            Assert.Equal(queue + 1, first.QueueIndex);
+            Assert.Equal(queue + "人", TextOf("MainPane_U", "QueueText_U"));
+            // 不给位置的那种也把回收的顾客重新放出来
+            first.gameObject.SetActive(false);
+            ClientsManager.Instance.AddGuestsToDic(first.Type, first);
+            ClientsManager.Instance.InitGuest(first.Type);
+            Assert.True(first.gameObject.activeSelf);
         }
 
         [Fact]
@@ -180,6 +206,9 @@ namespace Game.Tests
             Assert.Equal(ClientState.Barber, State(rich));
             Assert.True(RunUntil(() => State(rich) == ClientState.Pay, 10.5f));
             Assert.True((Object)hairdresser.Get("Perm") == null);
+            var seat = game.Data.WaitSeats[0].transform;
+            var made = GameFactory.InitClient(ClientType.Default, seat, game.SceneCrl.transform);
+            Assert.Equal((seat.position, game.SceneCrl.transform), (made.transform.position, made.transform.parent));
             // 按钮过一阵又随机出现，10 秒后收起
             var button = Widget("MainPane_U", "RichManBtn_U");
             Assert.True(RunUntil(() => button.activeSelf, 60));
@@ -194,7 +223,9 @@ namespace Game.Tests
             var particles = ParticleManager.Instance;
             var a = particles.PlayParticle(ParticleType.Happy, Vector3.zero);
             a.StopParticle();
+            a.StopParticle();
             Assert.Same(a, particles.PlayParticle(ParticleType.Happy, Vector3.one));
+            Assert.NotSame(a, particles.PlayParticle(ParticleType.Happy, Vector3.one));
             Assert.True(a.particle.isPlaying);
             var b = particles.PlayParticle(ParticleType.Happy, Vector3.zero).PlayOnce();
             Assert.NotSame(a, b);
@@ -204,6 +235,7 @@ namespace Game.Tests
 
             var group = new[] { particles.InitParticle(ParticleType.toufa, Vector3.zero), particles.InitParticle(ParticleType.paomo, Vector3.zero) }.ToList();
             particles.AppendParticle("g", group);
+            Assert.Null(particles.AppendPlay("none"));
             var playing = particles.AppendPlay("g");
             Assert.All(group, p => Assert.True(p.particle.isPlaying));
             particles.AppendStop("g", playing);

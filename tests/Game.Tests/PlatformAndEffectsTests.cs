@@ -63,7 +63,8 @@ namespace Game.Tests
             ad.TryPlayInterAd(AdPosition.Game_Coin_None, results.Add);
             ad.TryPlayVideoAd(AdPosition.Game_Coin_None, results.Add);
             ad.TryPlayBannerAd(AdPosition.Game_Coin_None);
-            Assert.Empty(results);
+            Assert.Equal(new[] { "RewardVideo NotReady", "Inter NotReady", "Video NotReady" }, results.Select(r => $"{r.Type} {r.State}"));
+            results.Clear();
             Assert.Equal(4, Log.Count(l => l.StartsWith(Bridge + "com.unity3d.player.UnityPlayerActivity.isReady(")));
             Assert.DoesNotContain(Log, l => l.Contains("Activity.play"));
             // 插件准备好并在播放时（这里直接放进等待的回调）：再来的请求答未准备好，插件的回调交给等待者
@@ -104,6 +105,8 @@ namespace Game.Tests
         public void Analytics_events_reach_the_umeng_android_bridge_with_their_labels()
         {
             var game = Scene();
+            // 友盟的类只取静态的，不新建 Java 对象，也不新建一个 Activity
+            Assert.DoesNotContain(Log, l => l.StartsWith(Bridge + "new com.umeng") || l == Bridge + "new com.unity3d.player.UnityPlayerActivity()");
             Assert.Contains(Bridge + "com.umeng.analytics.game.UMGameAgent.startLevel(BarberLevel1)", Log);
             Assert.Contains(Bridge + "com.umeng.analytics.game.UMGameAgent.startLevel(UserLevel1)", Log);
             var id = SystemInfo.deviceUniqueIdentifier;
@@ -114,6 +117,12 @@ namespace Game.Tests
             Assert.Contains(onEvent + $"TeachStep, {id}_1_手动接单)", Log);
             Umeng.Instance.PostBonus(40, 1, "Gems");
             Assert.Contains(Bridge + "com.umeng.analytics.game.UMGameAgent.bonus(Gems, 1, 40, 1)", Log);
+            Umeng.Instance.ChapterFailLevel("2");
+            Umeng.Instance.UserLevelFailLevel("2");
+            Umeng.Instance.UmEvent.OnPause("p");
+            Umeng.Instance.UmEvent.OnResume("r");
+            Assert.Equal(new[] { "failLevel(BarberLevel3)", "failLevel(UserLevel3)", $"onPause({Activity})", $"onResume({Activity})" },
+                Log.TakeLast(4).Select(l => l.Replace(Bridge + "com.umeng.analytics.game.UMGameAgent.", "")));
             // 第一家店之后教学不再统计
             game.Data.CurLevel = 1;
             Log.Clear();
@@ -204,6 +213,11 @@ namespace Game.Tests
             Assert.False(mask.activeSelf);
             Run(0.1f);
             Assert.Equal(0, fingers.childCount);
+            // 遮罩销毁后再要，重新做一个
+            MaskManager.Instance.DestroyMask();
+            Run(0.05f);
+            MaskManager.Instance.ShowMask(Vector2.zero, Vector2.zero, "再来");
+            Assert.Equal("再来", Talk(GameObject.Find("MaskParent").transform.GetChild(0).gameObject));
         }
 
         [Fact]
@@ -235,6 +249,11 @@ namespace Game.Tests
             Run(0.6f);
             Assert.Equal(0f, pop.localEulerAngles.z, 3);
             Assert.True(pulse.localScale.x > 1.05f);
+            var upgrade = Go("HairUpgrade").transform;
+            var bg = Go("BG", upgrade).transform;
+            bg.localRotation = Quaternion.Euler(0, 0, 90);
+            BtnAndPanelScale.HairImgScale(upgrade);
+            Assert.Equal(Quaternion.identity, bg.localRotation);
             // 飞的金币：从池里取出时显示，回收时隐藏
             var fly = new ComponentPool<Fly>(Go("Fly").AddComponent<Fly>(), panel, 1, PoolType.Bottomless).GetInstance();
             Assert.True(fly.Component.gameObject.activeSelf);
@@ -281,8 +300,8 @@ namespace Game.Tests
             ctrl.Play("Wave").OnCompleted += info => done++;
             Run(0.4f);
             Assert.Equal(0, done);
-            Run(0.2f);
-            Assert.True(done > 0);
+            Run(0.5f);
+            Assert.Equal(1, done);
             var states = new List<string> { "Wave" };
             ctrl.PlaySequence("A", "B");
             for (var t = 0f; t < 3f; t += 0.05f)
@@ -295,6 +314,11 @@ namespace Game.Tests
                 }
             }
             Assert.Equal(new[] { "Wave", "A", "B" }, states);
+            // 动画机被直接换了状态：那个状态播完不算这次的完成
+            ctrl.Play("Wave").OnCompleted += info => done++;
+            ctrl.Animator.Play("Other", 0);
+            Run(1.1f);
+            Assert.Equal(1, done);
         }
 
         [Fact]

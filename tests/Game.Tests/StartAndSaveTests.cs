@@ -171,6 +171,23 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void A_reset_takes_the_seats_staff_and_hairstyles_from_the_first_shop_and_later_upgrades_leave_its_settings_alone()
+        {
+            var game = Scene();
+            game.Data.BarberSeats[1].ChangeCanUse(true);
+            game.Data.WashSeats[1].ChangeCanUse(true);
+            game.Data.ResetData();
+            Assert.Equal((2, 2), (game.Data.BarberSeats.Count, game.Data.WashSeats.Count));
+            Assert.False(game.Data.BarberSeats[1].GetCanUse() || game.Data.WashSeats[1].GetCanUseState());
+            game.Data.Money = "1000000";
+            game.BarberLvUp();
+            game.WashLvUp();
+            game.Data.HairStyleInfos[1].Unlock = true;
+            var start = Basic.GetLevelInfo(0);
+            Assert.Equal((0, 0, false), (start.HairdresserInfo.Level, start.WasherInfo.Level, start.HairStyleInfos[1].Unlock));
+        }
+
+        [Fact]
         public void Reading_imports_the_workbook_into_the_lists_the_game_indexes()
         {
             Fresh();

@@ -230,6 +230,15 @@ namespace Game.Tests
             Assert.Equal(2, game.Data.HairStyleInfos[0].StyleLevel);
             Assert.Equal(1200 - int.Parse(cost[0]) - int.Parse(cost[1]), Money);
             Assert.Equal("价格：" + Global.UnitChange(prices[2].Earn), ((Text)styles[0].Get("_hairPrice")).text);
+            // 按钮上是下一次升级要花的钱
+            Assert.Equal(Global.UnitChange(cost[2]), ((Text)styles[0].Get("_lvUpPrice")).text);
+            // 面板关了又开，还收得到确认新发型的通知
+            var panel = GameObject.Find("HairStyles");
+            panel.SetActive(false);
+            panel.SetActive(true);
+            Widget(M, "HairUnlockImg_U").SetActive(true);
+            game.OpenUnlockMap(1);
+            Assert.False(Widget(M, "HairUnlockImg_U").activeSelf);
 
             var money = Money;
             Assert.True(RunUntil(() => Money > money, 120));
@@ -356,11 +365,12 @@ namespace Game.Tests
             Assert.Equal(Global.UnitChange(sum.ToString()), TextOf("OfflinePanel_U", "EarningText_U"));
             var money = Money;
             Click("OfflinePanel_U", "DoubleGet_U");
-            Assert.False(Shown("OfflinePanel_U"));
+            Assert.True(Shown("OfflinePanel_U"));
             Assert.Equal(Global.AD_NOT_READY, Notice);
             Assert.Equal(money, Money);
             Ad(0);
             Assert.Equal(money + 2 * sum, Money);
+            Assert.False(Shown("OfflinePanel_U"));
         }
 
         [Fact]
@@ -378,6 +388,12 @@ namespace Game.Tests
             Assert.True(earn > 0);
             EngineHost.Run(1.5f, 0.5f);
             Assert.Equal(money + earn, Money);
+            // 七位数以上的价钱按比例算，不截掉后几位
+            var price = Basic.FixedConfig.HairPrices[0].LevelPrice[0];
+            price.Earn = "123456";
+            var six = game.CalculateFixedEarn();
+            price.Earn = "12345600";
+            Assert.Equal(six * 100, game.CalculateFixedEarn());
         }
 
         [Fact]

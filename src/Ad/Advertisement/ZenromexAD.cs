@@ -40,6 +40,10 @@ namespace External
 
                 _rvResultNow = result;
             }
+            else
+            {
+                result?.Invoke(new AdResult(AdType.RewardVideo, AdState.NotReady, null));
+            }
         }
 
         public void TryPlayInterAd(AdPosition position, Action<AdResult> result)
@@ -55,6 +59,10 @@ namespace External
                 _unityPlayer.Call(INTER_METHOD, position.ToString());
                 
                 _iResultNow = result;
+            }
+            else
+            {
+                result?.Invoke(new AdResult(AdType.Inter, AdState.NotReady, null));
             }
         }
 
@@ -85,6 +93,10 @@ namespace External
                 _unityPlayer.Call(VIDEO_METHOD, position.ToString());
 
                 _vResultNow = result;
+            }
+            else
+            {
+                result?.Invoke(new AdResult(AdType.Video, AdState.NotReady, null));
             }
         }
 

@@ -571,13 +571,15 @@ public class GameFlowManager : MonoSingleton<GameFlowManager>
         float percentValue = ((float)(passLvData.ClientInfo.Level + 1 + passLvData.WasherInfo.Level + passLvData.HairdresserInfo.Level) / (float)(BasicLevelSetting.FixedConfig.BarberSpeedsCost[passLvData.PassLevel].MoneyCost.Length + BasicLevelSetting.FixedConfig.WashSpeedsCost[passLvData.PassLevel].MoneyCost.Length + BasicLevelSetting.FixedConfig.PublicitySpeedsCost[passLvData.PassLevel].MoneyCost.Length));
 
         string str = averageValue.ToString();
+        int scale = 0;
         if (str.Length >= 7)
         {
+            scale = str.Length - 6;
             str = str.Remove(6);
         }
 
 
-        return BigInteger.Parse((float.Parse(str) * (percentValue * (LevelPercent - 1) + 1)).ToString().Split(new char[] { '.' })[0]);
+        return BigInteger.Parse((float.Parse(str) * (percentValue * (LevelPercent - 1) + 1)).ToString().Split(new char[] { '.' })[0]) * BigInteger.Pow(10, scale);
     }
     //离线收益
     public long JurgeOfftime()

@@ -105,7 +105,7 @@ public class OrderFactory : MonoSingleton<OrderFactory>
     }
     public void RemoveBook()
     {
-        if (Books.Count-1 > 0)
+        if (Books.Count > 0)
         {
             Destroy(Books[Books.Count - 1]);
             Books.RemoveAt(Books.Count - 1);

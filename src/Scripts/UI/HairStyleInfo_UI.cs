@@ -82,6 +82,10 @@ public class HairStyleInfo_UI : MonoBehaviour
     /// </summary>
     private Vector3 OriginalMoneyPos = Vector3.zero;
 
+    private void OnEnable()
+    {
+        MonoSingleton<GameFlowManager>.Instance.OpenUnlockMap += ClickConfirm;
+    }
     private void OnDisable()
     {
         MonoSingleton<GameFlowManager>.Instance.OpenUnlockMap -= ClickConfirm;
@@ -98,7 +102,6 @@ public class HairStyleInfo_UI : MonoBehaviour
             _highestLevel = 28;
             _remainder = 6f;
         }
-        MonoSingleton<GameFlowManager>.Instance.OpenUnlockMap += ClickConfirm;
         if (_hairUnlockImg_U == null)
         {
             _hairUnlockImg_U = MonoSingleton<UImanager>.Instance.FindWeiget("MainPane_U", "HairUnlockImg_U");
@@ -193,7 +196,7 @@ public class HairStyleInfo_UI : MonoBehaviour
             {
                 if (StyleInfo.StyleLevel + 1 <= _highestLevel)
                 {
-                    _lvUpPrice.text = Global.UnitChange(MonoSingleton<GameFlowManager>.Instance.BasicLevelSetting.FixedConfig.HairStyleCosts[(int)StyleInfo.Type].MoneyCost[StyleInfo.StyleLevel + 1]);
+                    _lvUpPrice.text = Global.UnitChange(MonoSingleton<GameFlowManager>.Instance.BasicLevelSetting.FixedConfig.HairStyleCosts[(int)StyleInfo.Type].MoneyCost[StyleInfo.StyleLevel]);
                 }
                 HairUpgradeAnim();
                 if (StyleInfo.StyleLevel < _highestLevel)
@@ -233,7 +236,7 @@ public class HairStyleInfo_UI : MonoBehaviour
                 BuyMoney = System.Numerics.BigInteger.Parse(MonoSingleton<GameFlowManager>.Instance.BasicLevelSetting.FixedConfig.HairStyleCosts[(int)StyleInfo.Type].MoneyCost[StyleInfo.StyleLevel]);
                 if (StyleInfo.StyleLevel + 1 <= _highestLevel)
                 {
-                    _lvUpPrice.text = Global.UnitChange(MonoSingleton<GameFlowManager>.Instance.BasicLevelSetting.FixedConfig.HairStyleCosts[(int)StyleInfo.Type].MoneyCost[StyleInfo.StyleLevel + 1]);
+                    _lvUpPrice.text = Global.UnitChange(MonoSingleton<GameFlowManager>.Instance.BasicLevelSetting.FixedConfig.HairStyleCosts[(int)StyleInfo.Type].MoneyCost[StyleInfo.StyleLevel]);
                 }
             }
             else

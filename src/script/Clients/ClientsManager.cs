@@ -106,7 +106,8 @@ public class ClientsManager : MonoSingleton<ClientsManager>
         {
             if (_guests[type].Count > 0)
             {
-                LineQueue.Enqueue(_guests[type][0]);
+                _guests[type][0].gameObject.SetActive(true);
+                AddClient(_guests[type][0]);
                 _guests[type].RemoveAt(0);
             }
             else
@@ -130,7 +131,7 @@ public class ClientsManager : MonoSingleton<ClientsManager>
                 _guests[type][0].gameObject.SetActive(true);
                 _guests[type][0].name = index.ToString();
                 index++;
-                LineQueue.Enqueue(_guests[type][0]);
+                AddClient(_guests[type][0]);
                 _guests[type].RemoveAt(0);
             }
             else

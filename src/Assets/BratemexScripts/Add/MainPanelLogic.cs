@@ -466,7 +466,7 @@ public class MainPanelLogic
 
                     JurgeBtnState("ClientSpeedBtn_U", MonoSingleton<GameFlowManager>.Instance.Data.ClientInfo.Level,
                         MonoSingleton<GameFlowManager>.Instance.HeigestLevelSetting
-                            .GetLevelInfo(MonoSingleton<GameFlowManager>.Instance.Data.PassLevel).ClientInfo.Level, 2);
+                            .GetLevelInfo(MonoSingleton<GameFlowManager>.Instance.Data.CurLevel).ClientInfo.Level, 2);
                 }
             }
             else

@@ -28,7 +28,7 @@ public class AnimatorCtrl : MonoBehaviour
         Animator.Play(name, 0);
 
         _currentCtrl = new Ctrl();
-        _currentCtrl.CurrentHash =  _animator.GetCurrentAnimatorStateInfo(0).fullPathHash;
+        _currentCtrl.CurrentHash =  Animator.StringToHash(name);
         return _currentCtrl;
     }
 
@@ -68,9 +68,11 @@ public class AnimatorCtrl : MonoBehaviour
         if(currentStateInfo.length==0)
             return;
         
-        if (!currentStateInfo.loop && currentStateInfo.normalizedTime > 0.99f)
+        if (!currentStateInfo.loop && currentStateInfo.normalizedTime > 0.99f && _currentCtrl != null && _currentCtrl.CurrentHash == currentStateInfo.shortNameHash)
         {
-            _currentCtrl?.Complete(currentStateInfo);
+            var ctrl = _currentCtrl;
+            _currentCtrl = null;
+            ctrl.Complete(currentStateInfo);
         }
 
         if (_animationSeq == null || _curAnimationIndex >= _animationSeq.Length)

@@ -24,7 +24,8 @@ public class GameFactory
    public static GameObject InitClient(ClientType type, Transform pos, Transform parent = null)
    {
        var resources = Resources.Load($"Clients/Client{(int)type}") as GameObject;
-       var client = Object.Instantiate(resources);
+       var client = Object.Instantiate(resources, parent);
+       client.transform.position = pos.position;
        return client;
    }
 

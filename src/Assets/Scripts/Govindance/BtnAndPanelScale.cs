@@ -41,7 +41,7 @@ public class BtnAndPanelScale {
         var tweenS = transform.DOScale(new Vector3 (1.5f, 1.5f, 1.5f), 0.5f).OnComplete(()=>
         {
         });
-        transform.Find("BG").transform.localRotation = new Quaternion(0, 0, 0, 0);
+        transform.Find("BG").transform.localRotation = Quaternion.identity;
         var tween = transform.Find("BG").transform.DORotate(new Vector3 (0, 0, 360), 6, RotateMode.FastBeyond360).SetLoops(-1);
 
         MonoSingleton<Timer>.Instance.Delay(0.4f, () =>

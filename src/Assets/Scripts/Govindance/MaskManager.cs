@@ -196,6 +196,7 @@ public class MaskManager : MonoSingleton<MaskManager>
     public void DestroyMask()
     {
         Destroy(_uiMask);
+        isActive = false;
     }
     
     

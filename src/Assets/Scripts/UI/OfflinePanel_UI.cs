@@ -63,7 +63,6 @@ public class OfflinePanel_UI : PanelBase
         AddBtnClickListener("DoubleGet_U", delegate {
             MonoSingleton<Umeng>.Instance.AdvClickNum(AdPosition.Game_Offline_Double);
             MonoSingleton<Advertisement>.Instance.AdPlayer.TryPlayRewardVideoAd(AdPosition.Game_Offline_Double, AdHandler);
-            PanelState(this.gameObject.name, false);
         });
         long tmpOfflineTime = MonoSingleton<GameFlowManager>.Instance.JurgeOfftime();
         if (tmpOfflineTime != 0 && MonoSingleton<GameFlowManager>.Instance.Data.TeachType == TeachType.Default)
@@ -96,6 +95,7 @@ public class OfflinePanel_UI : PanelBase
         {
             MonoSingleton<Umeng>.Instance.AdvSuccessNum(AdPosition.Game_Offline_Double);
             _offlinePanelLogic.DoubleGetOnclick();
+            PanelState(this.gameObject.name, false);
         }
         else if (result.State == AdState.NotReady)
         {

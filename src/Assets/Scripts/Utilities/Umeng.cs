@@ -4,10 +4,10 @@ using Utilities;
 
 public class UmengForAndroid : External.IUmInterface
 {
-    AndroidJavaObject _mobclickAgent = new AndroidJavaObject("com.umeng.analytics.MobclickAgent");
-    AndroidJavaObject _umConfigure = new AndroidJavaObject("com.umeng.commonsdk.UMConfigure");
-    AndroidJavaObject _umGameAgent = new AndroidJavaObject("com.umeng.analytics.game.UMGameAgent");
-    AndroidJavaObject _unityPlayer = new AndroidJavaObject("com.unity3d.player.UnityPlayerActivity");
+    AndroidJavaObject _mobclickAgent = new AndroidJavaClass("com.umeng.analytics.MobclickAgent");
+    AndroidJavaObject _umConfigure = new AndroidJavaClass("com.umeng.commonsdk.UMConfigure");
+    AndroidJavaObject _umGameAgent = new AndroidJavaClass("com.umeng.analytics.game.UMGameAgent");
+    AndroidJavaObject _unityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer").GetStatic<AndroidJavaObject>("currentActivity");
     public bool IsInit = true;
 
     /// <summary>
@@ -132,14 +132,14 @@ public class UmengForAndroid : External.IUmInterface
     public void OnPause(string tips)
     {
         if(IsInit)
-            MonoSingleton<Logger>.Instance.Error(tips + " post filed, Umeng is not init!", FilterType.Umeng);
+            _umGameAgent.CallStatic("onPause", _unityPlayer);
         else
             MonoSingleton<Logger>.Instance.Error("onPause post filed, Umeng is not init!", FilterType.Umeng);
     }
     public void OnResume(string tips)
     {
         if(IsInit)
-            MonoSingleton<Logger>.Instance.Error(tips + " post filed, Umeng is not init!", FilterType.Umeng);
+            _umGameAgent.CallStatic("onResume", _unityPlayer);
         else
             MonoSingleton<Logger>.Instance.Error("onResume post filed, Umeng is not init!", FilterType.Umeng);
     }

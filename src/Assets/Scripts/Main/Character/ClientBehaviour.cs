@@ -765,11 +765,11 @@ public class ClientBehaviour : MonoBehaviour
             MoneyFactory.Instance.CreatMoney(nums, transform);
             GameFlowManager.Instance.AddMoney(nums);
             OrderFactory.Instance.RemoveBook();
-            _agent.enabled = true;
-            _animator.Play("Walk", GameFlowManager.Instance.Data.InitSpeed * 0.1f + 1);
-            _agent.SetDestination(GameFlowManager.Instance.EndPos.position);
-            _agent.speed = 3f;
         }
+        _agent.enabled = true;
+        _animator.Play("Walk", GameFlowManager.Instance.Data.InitSpeed * 0.1f + 1);
+        _agent.SetDestination(GameFlowManager.Instance.EndPos.position);
+        _agent.speed = 3f;
     }
     
 

@@ -6,10 +6,10 @@ namespace Game.Play
 {
     public class Umeng : MonoSingleton<Umeng>
     {
-        private AndroidJavaObject _mobclickAgent = new AndroidJavaObject("com.umeng.analytics.MobclickAgent");
-        private AndroidJavaObject _umConfigure = new AndroidJavaObject("com.umeng.commonsdk.UMConfigure");
-        private AndroidJavaObject _umGameAgent = new AndroidJavaObject("com.umeng.analytics.game.UMGameAgent");
-        private AndroidJavaObject _unityPlayer = new AndroidJavaObject("com.unity3d.player.UnityPlayerActivity");
+        private AndroidJavaObject _mobclickAgent = new AndroidJavaClass("com.umeng.analytics.MobclickAgent");
+        private AndroidJavaObject _umConfigure = new AndroidJavaClass("com.umeng.commonsdk.UMConfigure");
+        private AndroidJavaObject _umGameAgent = new AndroidJavaClass("com.umeng.analytics.game.UMGameAgent");
+        private AndroidJavaObject _unityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer").GetStatic<AndroidJavaObject>("currentActivity");
         public bool IsInit = true;
 
         private IUmInterface _umEvent;
@@ -358,7 +358,7 @@ namespace Game.Play
 
         public void ChapterFailLevel(string level)
         {
-            UmEvent?.PostFailLevel("BarberLevel" + (level + 1));
+            UmEvent?.PostFailLevel("BarberLevel" + (int.Parse(level) + 1));
         }
 
 
@@ -374,7 +374,7 @@ namespace Game.Play
 
         public void UserLevelFailLevel(string level)
         {
-            UmEvent?.PostFailLevel("UserLevel" + (level + 1));
+            UmEvent?.PostFailLevel("UserLevel" + (int.Parse(level) + 1));
         }
 
         public void PostBuy(string item, double price)
