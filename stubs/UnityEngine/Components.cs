@@ -169,7 +169,7 @@ namespace UnityEngine
             return new AnimatorStateInfo
             {
                 name = _state,
-                fullPathHash = StringComparer.Ordinal.GetHashCode(_state),
+                fullPathHash = StringToHash(_state),
                 shortNameHash = StringToHash(_state),
                 length = Length(_state),
                 loop = false,
