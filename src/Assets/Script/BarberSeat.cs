@@ -133,8 +133,7 @@ public class BarberSeat : SeatBase
     public void CreatADLockUI()
     {
         GameObject realtime = MonoSingleton<UImanager>.Instance.FindWeiget("MainPane_U", "Realtime_U");
-        UnityEngine.Object tmp = Resources.Load("UI/SeatLock/BarberSeatADLock");
-        GameObject tmplock = Instantiate(tmp, realtime.transform) as GameObject;
+        GameObject tmplock = Instantiate(Resources.Load("UI/SeatLock/BarberSeatADLock"), realtime.transform) as GameObject;
         _barberSeatUnlock = tmplock.GetComponent<SeatADBarberUnlock>();
         var childPos = _seatUnlock.transform.GetChild(0).GetChild(0).localPosition;
         var pos = this.transform.position.ToUIPosition((RectTransform)realtime.transform);

@@ -568,7 +568,7 @@ public class GameFlowManager : MonoSingleton<GameFlowManager>
         }
 
         //图标升级平均值获取
-        float percentValue = ((float)(passLvData.ClientInfo.Level + 1 + passLvData.WasherInfo.Level + passLvData.HairdresserInfo.Level) / (float)(BasicLevelSetting.FixedConfig.BarberSpeedsCost[passLvData.PassLevel].MoneyCost.Length + BasicLevelSetting.FixedConfig.WashSpeedsCost[passLvData.PassLevel].MoneyCost.Length + BasicLevelSetting.FixedConfig.PublicitySpeedsCost[passLvData.PassLevel].MoneyCost.Length));
+        float percentValue = ((float)(passLvData.ClientInfo.Level + 1 + passLvData.WasherInfo.Level + passLvData.HairdresserInfo.Level) / (BasicLevelSetting.FixedConfig.BarberSpeedsCost[passLvData.PassLevel].MoneyCost.Length + BasicLevelSetting.FixedConfig.WashSpeedsCost[passLvData.PassLevel].MoneyCost.Length + BasicLevelSetting.FixedConfig.PublicitySpeedsCost[passLvData.PassLevel].MoneyCost.Length));
 
         string str = averageValue.ToString();
         int scale = 0;

@@ -110,7 +110,7 @@ public class RayFind : MonoBehaviour
                             }
                         }
                         float originalSpeed = MonoSingleton<GameFlowManager>.Instance.OriginalBarberSpeed;
-                        MonoSingleton<GameFlowManager>.Instance.Data.BarberSpeed = originalSpeed * (float)2.0;
+                        MonoSingleton<GameFlowManager>.Instance.Data.BarberSpeed = originalSpeed * 2f;
                         if (_ctrl == null)
                         {
                             hairdresser = hit.collider.gameObject.GetComponent<HairdresserBehaviour>();

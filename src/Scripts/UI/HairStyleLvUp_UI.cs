@@ -59,8 +59,7 @@ public class HairStyleLvUp_UI : MonoBehaviour
         HairStyleInfo = new HairStyleInfo[HairStyleInfos.Count];
         for (int i = 0; i < HairStyleInfo.Length; i++)
         {
-            var tempInfo = MonoSingleton<GameFlowManager>.Instance.Data.HairStyleInfos[i];
-            HairStyleInfo[i] = tempInfo;
+            HairStyleInfo[i] = MonoSingleton<GameFlowManager>.Instance.Data.HairStyleInfos[i];
 }
 
 

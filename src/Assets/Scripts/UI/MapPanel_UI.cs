@@ -42,8 +42,7 @@ public class MapListItem  : MonoBehaviour
     {
         if(itemIndex == 0 || itemIndex > 5)
         {
-            Color tmpC = new Color(0, 0, 0, 0);
-            MapImg.color = tmpC;
+            MapImg.color = new Color(0, 0, 0, 0);
             Line.enabled = false;
             return;
         }
