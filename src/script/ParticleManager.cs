@@ -359,9 +359,9 @@ public class ParticleManager : MonoSingleton<ParticleManager>
     {
         foreach (var dic in _canUse)
         {
-            foreach (var list in dic.Value)
+            foreach (var ctrl in dic.Value)
             {
-                GameObject.Destroy(list.gameObject);
+                GameObject.Destroy(ctrl.gameObject);
             }
             dic.Value.Clear();
         }

@@ -45,7 +45,7 @@ public class GameFactory
     /// </summary>
     public static GameObject InitHairStyle(HairType type, int hairLevel, Transform parent, Material material)
     {
-        Color32[] hesperidesColor = new[]
+        Color32[] hairLevelColors = new[]
         {
             new Color32(20,20,32,255), 
             new Color32(100,60,24,255),
@@ -60,7 +60,7 @@ public class GameFactory
             hair.GetComponent<Renderer>().material = material;
         if (hairLevel != 5)
         {
-            hair.GetComponent<Renderer>().material.SetColor("_Color",hesperidesColor[hairLevel]);
+            hair.GetComponent<Renderer>().material.SetColor("_Color",hairLevelColors[hairLevel]);
         }
         return hair;
     }

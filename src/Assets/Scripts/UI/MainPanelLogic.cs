@@ -34,13 +34,13 @@ public class MainPanelLogic
     /// <param name="number"></param>
     public void ChangeFixedEarn(string number)
     {
-        var str = number.ToString().Split('.')[0];
-        var img = _panel.FindWidget("EarningText_U").GetComponent<Text>();
-        img.text = Global.UnitChange(str) + "/分钟";
+        var str = number.Split('.')[0];
+        var earningText = _panel.FindWidget("EarningText_U").GetComponent<Text>();
+        earningText.text = Global.UnitChange(str) + "/分钟";
         if (Global.UnitChange(str) != "0")
         {
             MonoSingleton<Umeng>.Instance.GoldSpeed(SystemInfo.deviceUniqueIdentifier,
-                MonoSingleton<GameFlowManager>.Instance.Data.PlayerLevel, img.text);
+                MonoSingleton<GameFlowManager>.Instance.Data.PlayerLevel, earningText.text);
         }
     }
 
@@ -50,7 +50,7 @@ public class MainPanelLogic
     /// <param name="number"></param>
     public void ChangeMoney(string number)
     {
-        var str = number.ToString().Split('.')[0];
+        var str = number.Split('.')[0];
         MonoSingleton<GameFlowManager>.Instance.BtnState?.Invoke();
         _panel.ChangeText("MoneyText_U", str, true, true);
     }
@@ -58,9 +58,9 @@ public class MainPanelLogic
     public void ChangeMoney(string number, bool IsAnim)
     {
         float.TryParse(number, out var num);
-        var str = (int)num;
+        var money = (int)num;
         MonoSingleton<GameFlowManager>.Instance.BtnState?.Invoke();
-        _panel.ChangeText("MoneyText_U", str.ToString(), true, false);
+        _panel.ChangeText("MoneyText_U", money.ToString(), true, false);
     }
 
     /// <summary>

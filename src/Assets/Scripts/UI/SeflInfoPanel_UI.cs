@@ -52,9 +52,9 @@ public class SeflInfoPanel_UI : PanelBase
     }
     private void EffectToggle()
     {
-        var _sharkToggle = FindWidget("Effect_U").GetComponent<Toggle>();
-        _sharkToggle.isOn = MonoSingleton<SoundManager>.Instance.Is_effect_mute==1;
-        _sharkToggle.onValueChanged.AddListener(x =>
+        var _effectToggle = FindWidget("Effect_U").GetComponent<Toggle>();
+        _effectToggle.isOn = MonoSingleton<SoundManager>.Instance.Is_effect_mute==1;
+        _effectToggle.onValueChanged.AddListener(x =>
         {
 
             if (x)

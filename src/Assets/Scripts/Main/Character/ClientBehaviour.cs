@@ -739,28 +739,28 @@ public class ClientBehaviour : MonoBehaviour
     {
         if (Type != ClientType.NoTalk)
         {
-            var hairPrice = (int) _awardHairType;
+            var hairIndex = (int) _awardHairType;
             if (GameFlowManager.Instance.Data.CurLevel == 1)
             {
-                hairPrice -= 3;
+                hairIndex -= 3;
             }
             else if (GameFlowManager.Instance.Data.CurLevel == 2)
             {
-                hairPrice -= 7;
+                hairIndex -= 7;
             }
 
-            if (hairPrice > GameFlowManager.Instance.Data.HairStyleInfos.Count - 1 || hairPrice < 0)
+            if (hairIndex > GameFlowManager.Instance.Data.HairStyleInfos.Count - 1 || hairIndex < 0)
             {
                 Debug.Log("________ DEBUG");
             }
 
-            if (hairPrice > GameFlowManager.Instance.Data.HairStyleInfos.Count - 1 || hairPrice < 0)
+            if (hairIndex > GameFlowManager.Instance.Data.HairStyleInfos.Count - 1 || hairIndex < 0)
             {
-                hairPrice = 0;
+                hairIndex = 0;
             }
 
             var pair = GameFlowManager.Instance.BasicLevelSetting.FixedConfig
-                .HairPrices[(int) _awardHairType].LevelPrice[GameFlowManager.Instance.Data.HairStyleInfos[hairPrice].StyleLevel];
+                .HairPrices[(int) _awardHairType].LevelPrice[GameFlowManager.Instance.Data.HairStyleInfos[hairIndex].StyleLevel];
             var nums = pair.Earn;
             MoneyFactory.Instance.CreatMoney(nums, transform);
             GameFlowManager.Instance.AddMoney(nums);

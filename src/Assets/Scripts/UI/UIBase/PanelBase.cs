@@ -63,9 +63,9 @@ public class PanelBase : MonoBehaviour
         }
     }
 
-    public void WidgetState(string panelName, bool isOpen)
+    public void WidgetState(string widgetName, bool isOpen)
     {
-        var widgetObj = FindWidget(panelName);
+        var widgetObj = FindWidget(widgetName);
         if (widgetObj != null)
         {
             if (widgetObj.activeSelf != isOpen)

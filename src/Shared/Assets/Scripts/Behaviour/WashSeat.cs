@@ -115,10 +115,10 @@ public class WashSeat : SeatBase
             else
             {
 
-                GameObject belePane = MonoSingleton<UImanager>.Instance.FindWeiget("MainPane_U",
+                GameObject mainpane = MonoSingleton<UImanager>.Instance.FindWeiget("MainPane_U",
                                                                         "MainPane_U");
-                belePane.GetComponent<PanelBase>().PanelState("LuckyPanel_U", true);
-                belePane.GetComponent<PanelBase>().PanelScale("LuckyPanel_U", "BackGround_U");
+                mainpane.GetComponent<PanelBase>().PanelState("LuckyPanel_U", true);
+                mainpane.GetComponent<PanelBase>().PanelScale("LuckyPanel_U", "BackGround_U");
                 MonoSingleton<GameFlowManager>.Instance.UpdateLuckMoneyText();
             }
         };
