@@ -121,7 +121,6 @@ namespace UnityEngine
 
     public struct AnimatorStateInfo
     {
-        public int fullPathHash;
         public int shortNameHash;
         public float length;
         public bool loop;
@@ -169,7 +168,6 @@ namespace UnityEngine
             return new AnimatorStateInfo
             {
                 name = _state,
-                fullPathHash = StringToHash(_state),
                 shortNameHash = StringToHash(_state),
                 length = Length(_state),
                 loop = false,
