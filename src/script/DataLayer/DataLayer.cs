@@ -82,9 +82,6 @@ public class DataLayer
         WashSpeed = 1;
         BarberSpeed = 1;
         InitSpeed = 1;
-        BarberSeats = new List<BarberSeat>(BarberSeats);
-        WaitSeats = new List<WaitSeat>(WaitSeats);
-        WashSeats = new List<WashSeat>(WashSeats);
         WasherNum = 1;
         HairdresserNum = 1;
         LevelInfo levelInfo = GameFlowManager.Instance.BasicLevelSetting.GetLevelInfo(index);
