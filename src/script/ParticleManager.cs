@@ -236,6 +236,7 @@ public class ParticleCtrl : MonoBehaviour
             else
             {
                 ScaleStopParticle();
+                AddSelfToPool();
             }
         }
     }
@@ -382,14 +383,15 @@ public class ParticleManager : MonoSingleton<ParticleManager>
 
         for (int i = 0; i < ParticleGroupList.Count; i++)
         {
-            if (!ParticleGroupList[i].ContainsKey(group))
+            if (ParticleGroupList[i].ContainsKey(group))
             {
-                Dictionary<string, List<ParticleCtrl>> dic = new Dictionary<string, List<ParticleCtrl>>();
-                dic.Add(group, list);
-                ParticleGroupList.Add(dic);
+                ParticleGroupList[i][group] = list;
                 return;
             }
         }
+        Dictionary<string, List<ParticleCtrl>> newDic = new Dictionary<string, List<ParticleCtrl>>();
+        newDic.Add(group, list);
+        ParticleGroupList.Add(newDic);
     }
 
     public Dictionary<string, List<ParticleCtrl>> AppendPlay(string group)

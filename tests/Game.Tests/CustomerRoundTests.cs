@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using System.Numerics;
 using Common;
@@ -71,6 +72,23 @@ namespace Game.Tests
             Run(interval - 0.2f - Time.time);
             Assert.Single(Clients);
             Assert.True(RunUntil(() => Clients.Length == 2, 0.5f));
+            // 排队的人按名次每隔 0.5 秒走向队头；名次再排一次，只按新排的走
+            GameObject.Find("PopularityToClient").SetActive(false);
+            for (var i = 0; i < 3; i++)
+            {
+                ClientsManager.Instance.InitGuest(first.Type, game.BornPos.position);
+            }
+            var line = ClientsManager.Instance.LineQueue.ToArray();
+            foreach (var client in line)
+            {
+                client._clientState = ClientState.QueueUp;
+            }
+            ClientsManager.Instance.UpdateAllQueuePos();
+            Run(0.3f);
+            ClientsManager.Instance.UpdateAllQueuePos();
+            Run((line.Length - 1) * 0.5f - 0.1f);
+            Assert.Equal(ClientState.QueueUp, State(line.Last()));
+            Assert.True(RunUntil(() => State(line.Last()) == ClientState.MoveToLineHead, 0.2f));
         }
 
         [Fact]
@@ -108,6 +126,17 @@ namespace Game.Tests
             Assert.True(second.HaveOrder);
             Assert.Equal("1", TextOf("MainPane_U", "OrderNum_U"));
             Assert.True(RunUntil(() => State(second) == ClientState.MoveToWash, 0.2f));
+
+            // 洗头工走到生气的客人跟前：先坐回去，坐好后只拿出手机或杂志中的一样
+            ClientBehaviour cross = null;
+            Assert.True(RunUntil(() => (cross = Clients.FirstOrDefault(c => State(c) == ClientState.Order && (bool)c.Get("_angry"))) != null, 60));
+            Run(1.1f);
+            UnityEngine.Random.InitState(3);
+            cross.ChangeClientState(ClientState.Talk);
+            Assert.Equal("AngrySeat", Anim(cross));
+            Run(1.1f);
+            var hand = (Transform)cross.Get("_LeftHand");
+            Assert.Equal(("TakePhone", true, false), (Anim(cross), hand.GetChild(2).gameObject.activeSelf, hand.GetChild(1).gameObject.activeSelf));
         }
 
         [Fact]
@@ -117,6 +146,10 @@ namespace Game.Tests
             game.Data.WashSpeed = 2;
             var washer = Object.FindObjectsOfType<WashBehaviour>().Single();
             var client = Clients.Single();
+            // 洗头工正在点单时玩家先点了订单：洗头工放下这单，已数的时间不带到下一件事
+            Assert.True(RunUntil(() => washer.WashState == WashState.Order, 40));
+            Run(1f);
+            TapOrder(client);
             Assert.True(RunUntil(() => washer.WashState == WashState.wash, 40));
             var seat = game.Data.WashSeats[0];
             Assert.Same(client, seat.GetClientBehaviour());
@@ -144,6 +177,12 @@ namespace Game.Tests
             Run(0.05f);
             Assert.Equal(2 * speed, game.Data.BarberSpeed);
             Assert.Single(Playing(ParticleType.SpeedUp));
+            // 按着滑到别的东西上：恢复原速，按回理发师又加快
+            EngineHost.SetPointer(true, Go("Floor").AddComponent<BoxCollider>());
+            Run(0.05f);
+            Assert.Equal(speed, game.Data.BarberSpeed);
+            Assert.Empty(Playing(ParticleType.SpeedUp));
+            EngineHost.SetPointer(true, hairdresser.GetComponent<BoxCollider>());
             Run(10 / (2 * speed) - 0.25f);
             Assert.Equal(ClientState.Barber, State(client));
             Assert.True(RunUntil(() => State(client) == ClientState.Pay, 0.4f));
@@ -155,6 +194,8 @@ namespace Game.Tests
             game.Data.Money = "1000000000";
             game.BarberLvUp();
             Assert.Contains(Playing(ParticleType.BarberUpgrade), p => p.transform.parent == hairdresser.Body);
+            var made = GameFactory.InitHairdresser(game.Data.HairdresserInfo.HairdresserType, hairdresser.transform, game.SceneCrl.transform);
+            Assert.Same(game.SceneCrl.transform, made.transform.parent);
         }
 
         [Fact]
@@ -211,8 +252,11 @@ namespace Game.Tests
             Assert.Equal((seat.position, game.SceneCrl.transform), (made.transform.position, made.transform.parent));
             // 按钮过一阵又随机出现，10 秒后收起
             var button = Widget("MainPane_U", "RichManBtn_U");
-            Assert.True(RunUntil(() => button.activeSelf, 60));
+            Assert.True(RunUntil(() => button.activeSelf, 600));
             Run(10.1f);
+            Assert.False(button.activeSelf);
+            // 每 15 秒（游戏时间，不论帧多密）才抽一次
+            EngineHost.Run(4.5f, 0.01f);
             Assert.False(button.activeSelf);
         }
 
@@ -242,6 +286,18 @@ namespace Game.Tests
             Assert.All(group, p => Assert.False(p.gameObject.activeSelf));
             particles.AppendPlay("g");
             Assert.All(group, p => Assert.True(p.particle.isPlaying));
+            // 同名的组再放进来：换成新的那组，不多存一份
+            particles.AppendParticle("x", new List<ParticleCtrl>());
+            particles.AppendParticle("g", group);
+            var next = new List<ParticleCtrl> { particles.InitParticle(ParticleType.paomo, Vector3.zero) };
+            particles.AppendParticle("g", next);
+            Assert.Equal(2, particles.ParticleGroupList.Count);
+            Assert.Same(next, particles.AppendPlay("g")["g"]);
+            // 缩放着放的一次性特效，放完也回池
+            var scaled = particles.ScaleParticle(ParticleType.hairSmog, Vector3.zero).PlayOnce();
+            Run(scaled.particle.main.duration + 0.1f);
+            Assert.False(scaled.gameObject.activeSelf);
+            Assert.Same(scaled, particles.PlayParticle(ParticleType.hairSmog, Vector3.zero));
         }
 
         [Fact]

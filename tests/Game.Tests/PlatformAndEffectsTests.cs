@@ -70,13 +70,21 @@ namespace Game.Tests
             // 插件准备好并在播放时（这里直接放进等待的回调）：再来的请求答未准备好，插件的回调交给等待者
             var waiting = new List<AdResult>();
             ad.Set("_rvResultNow", (Action<AdResult>)waiting.Add).Set("_vResultNow", (Action<AdResult>)waiting.Add);
+            var asked = Log.Count(l => l.Contains("Activity.isReady("));
             ad.TryPlayRewardVideoAd(AdPosition.Game_Coin_None, results.Add);
             ad.TryPlayInterAd(AdPosition.Game_Coin_None, results.Add);
             Assert.Equal(new[] { AdState.NotReady, AdState.NotReady }, results.Select(r => r.State));
+            // 插屏只看自己有没有在等：奖励视频在等时照常问插件
+            Assert.Equal(asked + 1, Log.Count(l => l.Contains("Activity.isReady(")));
             JavaMessageDistributor.Instance.OnVideoPlay("{\"state\":0,\"data\":\"v1\"}");
             JavaMessageDistributor.Instance.OnVideoPlay("{\"state\":0,\"data\":\"v2\"}");
             ad.OnRewardVideoPlay(2, "cut");
             Assert.Equal(new[] { "Video Success v1", "RewardVideo Interruption cut" }, waiting.Select(r => $"{r.Type} {r.State} {r.Data}"));
+            // 视频在等时再要视频：不问插件，答未准备好
+            ad.Set("_vResultNow", (Action<AdResult>)waiting.Add);
+            asked = Log.Count(l => l.Contains("Activity.isReady("));
+            ad.TryPlayVideoAd(AdPosition.Game_Coin_None, results.Add);
+            Assert.Equal((asked, AdState.NotReady), (Log.Count(l => l.Contains("Activity.isReady(")), results.Last().State));
         }
 
         private class Operation : AdOperationBase
@@ -161,6 +169,12 @@ namespace Game.Tests
             Assert.True(SoundManager.Instance.GetComponent<AudioSource>().mute);
             SoundManager.Instance.Is_music_mute = 1;
             Assert.True(SoundManager.Instance.GetComponent<AudioSource>() is { isPlaying: true, mute: false, volume: 1f });
+            // 关了再开音乐：只接着放关之前在放的，停掉的曲子不响
+            SoundManager.Instance.PlayMusic(SoundType.Unlock);
+            SoundManager.Instance.StopOrPauseMusic(SoundType.Unlock, true);
+            SoundManager.Instance.Is_music_mute = 0;
+            SoundManager.Instance.Is_music_mute = 1;
+            Assert.Equal(new[] { true, false }, SoundManager.Instance.GetComponents<AudioSource>().Select(s => s.isPlaying));
         }
 
         [Fact]
@@ -218,6 +232,11 @@ namespace Game.Tests
             Run(0.05f);
             MaskManager.Instance.ShowMask(Vector2.zero, Vector2.zero, "再来");
             Assert.Equal("再来", Talk(GameObject.Find("MaskParent").transform.GetChild(0).gameObject));
+            // 按本地坐标放的遮罩（父物体在屏幕中间）：手指也按本地坐标放在它右下
+            GameObject.Find("MaskParent").transform.position = new Vector3(540, 960, 0);
+            MaskManager.Instance.ShowMask(new Vector2(100, 200), Vector2.zero, "再来", false);
+            MaskManager.Instance.CreateFinger(Vector2.zero, false, false);
+            Assert.Equal(new Vector3(170, 130, 0), MaskManager.Instance.Finger.transform.localPosition);
         }
 
         [Fact]
@@ -249,6 +268,14 @@ namespace Game.Tests
             Run(0.6f);
             Assert.Equal(0f, pop.localEulerAngles.z, 3);
             Assert.True(pulse.localScale.x > 1.05f);
+            // 还没播完又播一次：先把上一段播完，最后回到原位，不歪
+            var side = pop.GetComponent<PopFromSide>();
+            side.Play();
+            Run(0.25f);
+            side.Play();
+            Run(1.1f);
+            Assert.Equal(0f, pop.localPosition.x, 3);
+            Assert.Equal(0f, pop.localEulerAngles.z, 3);
             var upgrade = Go("HairUpgrade").transform;
             var bg = Go("BG", upgrade).transform;
             bg.localRotation = Quaternion.Euler(0, 0, 90);
@@ -282,6 +309,8 @@ namespace Game.Tests
             Run(0.15f);
             Assert.Equal(1, clicks);
             Assert.Equal(1f, button.transform.localScale.x, 3);
+            // 只缩放宽高，纵深保持 1
+            Assert.Equal(1f, button.transform.localScale.z);
             Assert.Equal(Color.white, graphic.color);
             // 没按在按钮上的抬起不算点击
             button.OnPointerExit(new PointerEventData());

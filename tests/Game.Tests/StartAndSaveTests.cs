@@ -118,9 +118,12 @@ namespace Game.Tests
             Assert.Equal(1, game.Data.CurLevel);
             Assert.True(map.activeSelf);
 
+            OrderFactory.Instance.CreatBook(Vector3.zero);
             shops[0].onClick.Invoke();
             Run(0.2f);
             Assert.False(map.activeSelf);
+            // 换店时柜台上的订单清空，数字跟着归零
+            Assert.Equal("0", TextOf("MainPane_U", "OrderNum_U"));
             var full = Heigest.GetLevelInfo(0);
             Assert.Equal(0, game.Data.CurLevel);
             Assert.Equal(0f, game.SceneCrl.transform.position.x);
@@ -131,6 +134,13 @@ namespace Game.Tests
             Assert.Equal(2, Object.FindObjectsOfType<WashBehaviour>().Length);
             Assert.DoesNotContain(Log, l => l.Contains("Exception"));
             Assert.Equal(1 + Basic.FixedConfig.WashSpeeds[0].levelWashSpeeds[full.WasherInfo.Level - 1].PracticalSpeed, game.Data.WashSpeed, 3);
+            // 地图列表项：空白项（第 0 项、5 以后）复用成正常项时，图和线恢复
+            var item = Go("MapItem").AddComponent<MapListItem>();
+            (item.MapImg, item.Line, item.ShopNameText) = (Go("Img").AddComponent<Image>(), Go("Line").AddComponent<Image>(), Go("Name").AddComponent<Text>());
+            var shop = new SuperScrollView.ItemData { mName = "二号店" };
+            item.SetItemData(shop, 0);
+            item.SetItemData(shop, 1);
+            Assert.Equal((Color.white, true, "二号店"), (item.MapImg.color, item.Line.enabled, item.ShopNameText.text));
         }
 
         [Fact]

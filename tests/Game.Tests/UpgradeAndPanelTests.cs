@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Linq;
 using System.Numerics;
 using Common;
@@ -213,6 +214,9 @@ namespace Game.Tests
             Ad(0);
             Assert.Equal(2, game.Data.PlayerLevel);
             Assert.Equal(money + 3 * BigInteger.Parse(earns[1].LvUpEarning), Money);
+            // 大数：最高的单位是 I，进度条按两数之比
+            Assert.Equal(string.Format("{0:F}I", 100f), Global.UnitChange("1" + new string('0', 26)));
+            Assert.Equal(0.75f, Global.GetBigIntegerProgress(BigInteger.Parse("6" + new string('0', 25)), BigInteger.Parse("8" + new string('0', 25))));
         }
 
         [Fact]
@@ -371,6 +375,19 @@ namespace Game.Tests
             Ad(0);
             Assert.Equal(money + 2 * sum, Money);
             Assert.False(Shown("OfflinePanel_U"));
+            // 小数点是逗号的手机：配置表里的离线收益照样读，开店也不出错
+            var culture = CultureInfo.CurrentCulture;
+            try
+            {
+                CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+                Return(10 * 3600);
+                Assert.Equal(Global.UnitChange(sum.ToString()), TextOf("OfflinePanel_U", "EarningText_U"));
+                Assert.DoesNotContain(Log, l => l.Contains("Exception"));
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
         }
 
         [Fact]

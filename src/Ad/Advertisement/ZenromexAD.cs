@@ -48,7 +48,7 @@ namespace External
 
         public void TryPlayInterAd(AdPosition position, Action<AdResult> result)
         {
-            if (_rvResultNow != null)
+            if (_iResultNow != null)
             {
                 result?.Invoke(new AdResult(AdType.Inter, AdState.NotReady, null));
                 return;
@@ -82,7 +82,7 @@ namespace External
 
         public void TryPlayVideoAd(AdPosition position, Action<AdResult> result)
         {
-            if (_rvResultNow != null)
+            if (_vResultNow != null)
             {
                 result?.Invoke(new AdResult(AdType.Video, AdState.NotReady, null));
                 return;

@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using Common;
 using DG.Tweening;
 using Game.Play;
@@ -579,7 +580,7 @@ public class GameFlowManager : MonoSingleton<GameFlowManager>
         }
 
 
-        return BigInteger.Parse((float.Parse(str) * (percentValue * (LevelPercent - 1) + 1)).ToString().Split(new char[] { '.' })[0]) * BigInteger.Pow(10, scale);
+        return BigInteger.Parse((float.Parse(str) * (percentValue * (LevelPercent - 1) + 1)).ToString(CultureInfo.InvariantCulture).Split(new char[] { '.' })[0]) * BigInteger.Pow(10, scale);
     }
     //离线收益
     public long JurgeOfftime()

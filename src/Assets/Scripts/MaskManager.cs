@@ -106,7 +106,7 @@ public class MaskManager : MonoSingleton<MaskManager>
 
         Finger = Instantiate(_resFinger, _fingerParent.transform);
         
-        position = GetMaskPosition();
+        position = GetMaskPosition(isWorld);
 
         position.x += 70;
         position.y -= 70;

@@ -132,7 +132,7 @@ public class RayFind : MonoBehaviour
                 Debug.DrawLine(ray.origin, hit.point, Color.red);
             }
             }
-            else//没有碰撞到
+            if (hit.transform == null || !hit.transform.gameObject.name.StartsWith("Hairdresser"))//没有碰到理发师
             {
                 if (_ctrl != null)
                 {

@@ -119,6 +119,7 @@ public class OrderFactory : MonoSingleton<OrderFactory>
             Destroy(b);
         }
         Books.Clear();
+        _orderNum.text = Books.Count + "";
     }
     public GameObject CreatRandomEvent(Vector3 v)
     {

@@ -58,6 +58,7 @@ public class ClientsManager : MonoSingleton<ClientsManager>
 
     public void UpdateAllQueuePos()
     {
+        _delay.ForEach(t => t.Terminate());
         _delay.Clear();
 
         var array = LineQueue.ToArray();

@@ -43,7 +43,7 @@ namespace Mytools
             BigInteger A = BigInteger.Parse(num);
             if (A >= BigInteger.Parse("100000000000000000000000000")) //I
             {
-                float a = (float)(A / BigInteger.Parse("1000000000000000000000000"));
+                float a = (float)(A / BigInteger.Parse("10000000000000000000000"));
                 return string.Format("{0:F}I", a / 100f);
             }
             else if (A >= BigInteger.Parse("1000000000000000000000000")) //I
@@ -122,8 +122,10 @@ namespace Mytools
             
             if (cur > MAX_HALF&&total > MAX_HALF)
             {
-                cur /= MAX_HALF;
-                total /= MAX_HALF;
+                //同除一个数，让总数落在 MAX_HALF 以内又不丢精度
+                var divisor = total / MAX_HALF + 1;
+                cur /= divisor;
+                total /= divisor;
             }
             var ret = (decimal)cur / (decimal)total;
             ret = decimal.Parse(ret.ToString("#0.0000"));

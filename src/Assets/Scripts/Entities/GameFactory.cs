@@ -8,7 +8,7 @@ public class GameFactory
    {
        var hairdresserType = type;//胖瘦高矮造型
        var resources = Resources.Load($"Hairdresser/Hairdresser{(int) hairdresserType}") as GameObject;
-       var hairdresser = Object.Instantiate(resources);
+       var hairdresser = Object.Instantiate(resources, parent);
        hairdresser.transform.position = pos.position;
        hairdresser.transform.forward = Vector3.left;
        return hairdresser;

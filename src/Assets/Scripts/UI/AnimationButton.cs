@@ -60,7 +60,7 @@ namespace UI
         public override event Action<UnityEngine.EventSystems.PointerEventData> OnMouseDown;
         public override event Action<UnityEngine.EventSystems.PointerEventData> OnMouseExit;
 
-        private Vector2? _normalScale;
+        private Vector3? _normalScale;
 
         protected override void Reset()
         {
@@ -76,7 +76,7 @@ namespace UI
         protected override void PointerDown(UnityEngine.EventSystems.PointerEventData eventData)
         {
             if (_isColorCtrl) _graphic.color = _down;
-            _graphic.transform.DOScale(new Vector2(_scale, _scale), _pdDuration).OnComplete(() =>
+            _graphic.transform.DOScale(new Vector3(_scale, _scale, 1), _pdDuration).OnComplete(() =>
             {
                 OnMouseDown?.Invoke(eventData);
             }).SetEase(_easeType).SetAutoKill();
@@ -95,7 +95,7 @@ namespace UI
             else
             {
                 if (_isColorCtrl) _graphic.color = _nomal;
-                _graphic.transform.DOScale((_normalScale.HasValue ? _normalScale.Value : Vector2.one), _puDuration).OnComplete(() =>
+                _graphic.transform.DOScale((_normalScale.HasValue ? _normalScale.Value : Vector3.one), _puDuration).OnComplete(() =>
                 {
                     OnClicked?.Invoke(eventData);
                 }).SetEase(_easeType).SetAutoKill();
@@ -108,7 +108,7 @@ namespace UI
                 return;
 
             if (_isColorCtrl) _graphic.color = _nomal;
-            _graphic.transform.DOScale((_normalScale.HasValue ? _normalScale.Value : Vector2.one), _puDuration).OnComplete(() =>
+            _graphic.transform.DOScale((_normalScale.HasValue ? _normalScale.Value : Vector3.one), _puDuration).OnComplete(() =>
             {
                 OnMouseExit?.Invoke(eventData);
             }).SetEase(_easeType).SetAutoKill();
@@ -121,7 +121,7 @@ namespace UI
 
         private void ResetGraphic()
         {
-            _graphic.transform.localScale = (_normalScale.HasValue ? _normalScale.Value : Vector2.one);
+            _graphic.transform.localScale = (_normalScale.HasValue ? _normalScale.Value : Vector3.one);
             if (_isColorCtrl) _graphic.color = _nomal;
         }
 

@@ -135,7 +135,7 @@ public class MainPanel_UI : PanelBase
     }
     void Update()
     {
-        timer++;
+        timer += Time.deltaTime;
         if (timer > 15f && !MonoSingleton<GameFlowManager>.Instance.HaveRichMan)
         {
             timer = 0;

@@ -46,6 +46,8 @@ public class MapListItem  : MonoBehaviour
             Line.enabled = false;
             return;
         }
+        MapImg.color = Color.white;
+        Line.enabled = true;
         mItemDataIndex = itemIndex;
         ShopNameText.text = itemData.mName;
         MapImg.sprite = ResManager.Get.GetSpriteByName(itemData.mIcon);

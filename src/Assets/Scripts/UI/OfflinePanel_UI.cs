@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Numerics;
 using UnityEngine;
 using UnityEngine.Events;
@@ -69,11 +70,11 @@ public class OfflinePanel_UI : PanelBase
         {
             MonoSingleton<Umeng>.Instance.AdvShowNum(AdPosition.Game_Offline_Double);
             //离线金钱计算
-            if (!decimal.TryParse(MonoSingleton<GameFlowManager>.Instance.BasicLevelSetting.FixedConfig.FixedEarns[MonoSingleton<GameFlowManager>.Instance.Data.PlayerLevel].OfflineEarning, out decimal tmpDecimal))
+            if (!decimal.TryParse(MonoSingleton<GameFlowManager>.Instance.BasicLevelSetting.FixedConfig.FixedEarns[MonoSingleton<GameFlowManager>.Instance.Data.PlayerLevel].OfflineEarning, NumberStyles.Number, CultureInfo.InvariantCulture, out decimal tmpDecimal))
             {
                 return;
             }
-            BigInteger tmpMoney = BigInteger.Parse((tmpDecimal*100).ToString().Split('.')[0]);
+            BigInteger tmpMoney = BigInteger.Parse((tmpDecimal*100).ToString(CultureInfo.InvariantCulture).Split('.')[0]);
             tmpMoney = tmpMoney * tmpOfflineTime;
             tmpMoney = tmpMoney / 100;
             if (tmpMoney == 0)//防止离线时间过短

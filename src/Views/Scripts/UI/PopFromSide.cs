@@ -32,6 +32,7 @@ namespace UI
         private float _shakeMagnitude;
 
         private Vector3 _origin;
+        private Sequence _seq;
 
         private void Awake()
         {
@@ -48,9 +49,11 @@ namespace UI
         [LabelText("测试")]
         public void Play()
         {
+            //上一次还没播完的先播完结束，免得两段动画抢同一个Transform
+            _seq?.Kill(true);
             transform.localPosition = new Vector3(_origin.x + _offsetX, _origin.y + _offsetY, _origin.z);
 
-            var seq = DOTween.Sequence();
+            var seq = _seq = DOTween.Sequence();
             seq.Append(transform.DOLocalMove(_origin, _moveDuration));
             seq.Append(transform.DOPunchRotation(new Vector3(0, 0, _shakeMagnitude), _shakeDuration, 10, 1).SetEase(Ease.Linear));
         }

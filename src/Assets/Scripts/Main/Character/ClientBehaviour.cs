@@ -344,10 +344,13 @@ public class ClientBehaviour : MonoBehaviour
                 FinishOrderAnim();
                 _angry = false;
             }
+            else
+            {
+                FinishOrderAnim();
+            }
 
             _selfPos = transform.position;
             transform.forward = Vector3.left;
-            FinishOrderAnim();
             StartCoroutine(changStateToWash());
         }
     }

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
+using System.Globalization;
 using System.IO;
 using ExcelDataReader;
 using Sirenix.OdinInspector;
@@ -467,7 +468,7 @@ public class FixedConfig : ScriptableObject
                         Debug.Log("第一张表，" + r + ",3:" + fixedEarn.LvUpMoney);
                         fixedEarn.LvUpEarning = dr[4].ToString().Split('.')[0];
                         Debug.Log("第一张表，" + r + ",4:" + fixedEarn.LvUpEarning);
-                        fixedEarn.OfflineEarning = dr[5].ToString();
+                        fixedEarn.OfflineEarning = Convert.ToString(dr[5], CultureInfo.InvariantCulture);
                         Debug.Log("第一张表，" + r + ",5:" + fixedEarn.OfflineEarning);
                     }
                     catch (Exception e)

@@ -114,6 +114,7 @@ public class WashBehaviour : MonoBehaviour
         if (_waitSeat == null || _waitSeat.GetClientBehaviour() == null || _waitSeat.GetClientBehaviour().HaveOrder)
         {
             ordering = false;
+            _timer = 0.0f;
             _handLeft.GetChild(1).gameObject.SetActive(false);
             WashState = WashState.MoveTowait;
             _waitSeat = null;

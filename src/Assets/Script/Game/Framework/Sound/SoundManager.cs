@@ -10,6 +10,8 @@ namespace Game.Play
         private static Dictionary<SoundType, AudioSource> _effects = new Dictionary<SoundType, AudioSource>();
 
         private float is_music_mute;
+        //关掉音乐时正在播放的音乐，打开时只放这些
+        private List<AudioSource> _stoppedMusics = new List<AudioSource>();
         private float is_effect_mute;
 
         public float Is_music_mute
@@ -109,6 +111,7 @@ namespace Game.Play
         {
             foreach (AudioSource music in _musics.Values)
             {
+                if (music.isPlaying) _stoppedMusics.Add(music);
                 music.volume = 0;
                 music.Stop();
             }
@@ -121,8 +124,9 @@ namespace Game.Play
             {
                 music.volume = 1;
                 music.mute = false;
-                music.Play();
             }
+            _stoppedMusics.ForEach(music => music.Play());
+            _stoppedMusics.Clear();
         }
 
         //立即停止或者暂停指定音乐
