@@ -70,21 +70,22 @@ namespace Game.Tests
             // 插件准备好并在播放时（这里直接放进等待的回调）：再来的请求答未准备好，插件的回调交给等待者
             var waiting = new List<AdResult>();
             ad.Set("_rvResultNow", (Action<AdResult>)waiting.Add).Set("_vResultNow", (Action<AdResult>)waiting.Add);
-            var asked = Log.Count(l => l.Contains("Activity.isReady("));
+            int Asked() => Log.Count(l => l.Contains("Activity.isReady("));
+            var asked = Asked();
             ad.TryPlayRewardVideoAd(AdPosition.Game_Coin_None, results.Add);
             ad.TryPlayInterAd(AdPosition.Game_Coin_None, results.Add);
             Assert.Equal(new[] { AdState.NotReady, AdState.NotReady }, results.Select(r => r.State));
             // 插屏只看自己有没有在等：奖励视频在等时照常问插件
-            Assert.Equal(asked + 1, Log.Count(l => l.Contains("Activity.isReady(")));
+            Assert.Equal(asked + 1, Asked());
             JavaMessageDistributor.Instance.OnVideoPlay("{\"state\":0,\"data\":\"v1\"}");
             JavaMessageDistributor.Instance.OnVideoPlay("{\"state\":0,\"data\":\"v2\"}");
             ad.OnRewardVideoPlay(2, "cut");
             Assert.Equal(new[] { "Video Success v1", "RewardVideo Interruption cut" }, waiting.Select(r => $"{r.Type} {r.State} {r.Data}"));
             // 视频在等时再要视频：不问插件，答未准备好
             ad.Set("_vResultNow", (Action<AdResult>)waiting.Add);
-            asked = Log.Count(l => l.Contains("Activity.isReady("));
+            asked = Asked();
             ad.TryPlayVideoAd(AdPosition.Game_Coin_None, results.Add);
-            Assert.Equal((asked, AdState.NotReady), (Log.Count(l => l.Contains("Activity.isReady(")), results.Last().State));
+            Assert.Equal((asked, AdState.NotReady), (Asked(), results.Last().State));
         }
 
         private class Operation : AdOperationBase
